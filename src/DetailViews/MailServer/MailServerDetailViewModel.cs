@@ -1,12 +1,11 @@
 using System;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using Garvanex.CentralServer;
+using CentralServer;
 using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Notification;
 using Garvanex.Infrastructure.Utililities;
 using Garvanex.Infrastructure.Validation;
-using Garvanex.Resources;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
 using Garvanex.Shell.Views.DetailViews.Map.Data;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Garvanex.CentralServer;
 using Garvanex.Shell.EntityImage;
 
 namespace Garvanex.Shell.Views.DetailViews.MailServer

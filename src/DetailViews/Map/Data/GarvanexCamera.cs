@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Garvanex.Controls.CustomRepositoryItem.Generic;
 using Garvanex.Controls.Grids.CustomPropertyGrid;
-using Garvanex.CentralServer;
 using Garvanex.D2D;
 using Garvanex.D2D.Maps;
 using Garvanex.D2D.Maps.ImageMap;

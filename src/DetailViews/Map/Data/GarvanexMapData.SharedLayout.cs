@@ -10,7 +10,6 @@ using Garvanex.D2D.Maps;
 using Garvanex.D2D.Maps.ImageMap;
 using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Utililities;
-using Garvanex.Resources;
 using Garvanex.Shell.Properties;
 using Garvanex.Shell.Views.DetailViews.Map.Editors;
 using DevExpress.XtraEditors.Repository;
