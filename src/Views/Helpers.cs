@@ -7,17 +7,17 @@ namespace Garvanex.Shell.Views
     public static partial class Helpers
     {
         /// <summary>
-        /// No ListChanged event fires while the scope is open; with reset, one Reset fires when it closes.
+        /// No ListChanged event fires while the scope is open; with recurse, one Reset fires when it closes.
         /// A nested scope leaves the events to the outer one.
         /// </summary>
-        public static IDisposable SuspendListChangedEvents<T>( this BindingList<T> list, bool reset = true )
+        public static IDisposable SuspendListChangedEvents<T>( this BindingList<T> list, bool recurse = true )
         {
             bool raise = list.RaiseListChangedEvents;
             list.RaiseListChangedEvents = false;
             return new SimpleMonitor.Scope( () =>
             {
                 list.RaiseListChangedEvents = raise;
-                if ( raise && reset )
+                if ( raise && recurse )
                 {
                     list.ResetBindings();
                 }

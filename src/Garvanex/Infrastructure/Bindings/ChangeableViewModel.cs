@@ -72,9 +72,8 @@ namespace Garvanex.Infrastructure.Bindings
             return list != null && !( value is string ) ? string.Join( "\u0001", list.Cast<object>() ) : value;
         }
 
-        protected void TrackChanges<T>( Expression<Func<T>> member )
+        protected void TrackChanges<T>( Func<T> getter )
         {
-            Func<T> getter = member.Compile();
             _trackedGetters.Add( () => getter() );
             if ( _baseline != null )
             {

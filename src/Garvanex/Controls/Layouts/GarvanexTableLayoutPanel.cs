@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Garvanex.Controls.Layouts
+{
+    public class GarvanexTableLayoutPanel : TableLayoutPanel
+    {
+    }
+}
