@@ -3,12 +3,10 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using CentralServer;
 using Garvanex.Infrastructure.Annotations;
-using Garvanex.Infrastructure.Notification;
 using Garvanex.Infrastructure.Utililities;
 using Garvanex.Infrastructure.Validation;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
-using Garvanex.Shell.Views.DetailViews.Map.Data;
 
 namespace Garvanex.Shell.Views.DetailViews.MailServer
 {

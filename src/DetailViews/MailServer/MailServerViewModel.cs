@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Garvanex.Shell.EntityImage;
 
 namespace Garvanex.Shell.Views.DetailViews.MailServer
 {

@@ -2,7 +2,6 @@ using System;
 using Garvanex.Infrastructure.Bindings;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
-using Garvanex.Shell.ViewModels;
 using Garvanex.Views;
 namespace Garvanex.Shell.Views.DetailViews.Report
 {

@@ -15,10 +15,10 @@ namespace Garvanex.Infrastructure.Bindings
     public class ChangeableViewModel : PropertyChangedNotifier, IChangeable
     {
         private readonly List<Func<object>> _trackedGetters = new List<Func<object>>();
+        private readonly List<object> _baseline = new List<object>();
         private readonly List<Func<bool>> _isChangedDelegates = new List<Func<bool>>();
         private readonly List<Action> _resetChangesDelegates = new List<Action>();
         private readonly List<string> _stateProperties = new List<string>();
-        private List<object> _baseline;
 
         public ChangeableViewModel()
         {
@@ -30,7 +30,7 @@ namespace Garvanex.Infrastructure.Bindings
                 {
                     var field = member as FieldInfo;
                     var property = member as PropertyInfo;
-                    _trackedGetters.Add( () => field != null ? field.GetValue( this ) : property.GetValue( this, null ) );
+                    Track( () => field != null ? field.GetValue( this ) : property.GetValue( this, null ) );
                 }
             }
         }
@@ -43,7 +43,7 @@ namespace Garvanex.Infrastructure.Bindings
         {
             get
             {
-                if ( _baseline != null && _trackedGetters.Select( x => Snapshot( x() ) ).Where( ( x, i ) => !Equals( x, _baseline[i] ) ).Any() )
+                if ( _trackedGetters.Select( x => Snapshot( x() ) ).Where( ( x, i ) => !Equals( x, _baseline[i] ) ).Any() )
                 {
                     return true;
                 }
@@ -61,7 +61,8 @@ namespace Garvanex.Infrastructure.Bindings
             {
                 reset();
             }
-            _baseline = _trackedGetters.Select( x => Snapshot( x() ) ).ToList();
+            _baseline.Clear();
+            _baseline.AddRange( _trackedGetters.Select( x => Snapshot( x() ) ) );
             UpdateState();
         }
 
@@ -72,13 +73,18 @@ namespace Garvanex.Infrastructure.Bindings
             return list != null && !( value is string ) ? string.Join( "\u0001", list.Cast<object>() ) : value;
         }
 
+        /// <summary>
+        /// Tracks the value from now on: its current value is its baseline.
+        /// </summary>
         protected void TrackChanges<T>( Func<T> getter )
         {
-            _trackedGetters.Add( () => getter() );
-            if ( _baseline != null )
-            {
-                _baseline.Add( Snapshot( getter() ) );
-            }
+            Track( () => getter() );
+        }
+
+        private void Track( Func<object> getter )
+        {
+            _trackedGetters.Add( getter );
+            _baseline.Add( Snapshot( getter() ) );
         }
 
         protected void RegisterGetIsChangedDelegate( Func<bool> isChanged, int order = 0 )

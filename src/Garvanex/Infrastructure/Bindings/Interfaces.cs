@@ -13,6 +13,10 @@ namespace Garvanex.Infrastructure.Bindings
 
     public interface IDialogViewModel
     {
+        /// <summary>
+        /// Asks the dialog to close; the argument tells whether the changes were applied.
+        /// </summary>
+        event EventHandler<bool> CloseRequested;
     }
 
     public interface ISupportUpdate

@@ -1,0 +1,6 @@
+namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
+{
+    public class DataSourceProfileView : ResourceView<CentralServer.DataSourceProfile>
+    {
+    }
+}

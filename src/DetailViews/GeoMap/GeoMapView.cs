@@ -1,0 +1,6 @@
+namespace Garvanex.Shell.Views.DetailViews.GeoMap
+{
+    public class GeoMapView : ResourceView<CentralServer.GeoMap>
+    {
+    }
+}

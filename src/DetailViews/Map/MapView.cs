@@ -1,0 +1,6 @@
+namespace Garvanex.Shell.Views.DetailViews.Map
+{
+    public class MapView : ResourceView<CentralServer.Map>
+    {
+    }
+}

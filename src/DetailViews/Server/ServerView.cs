@@ -1,0 +1,6 @@
+namespace Garvanex.Shell.Views.DetailViews.Server
+{
+    public class ServerView : ResourceView<CentralServer.Server>
+    {
+    }
+}

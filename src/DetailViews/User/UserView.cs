@@ -1,0 +1,6 @@
+namespace Garvanex.Shell.Views.DetailViews.User
+{
+    public class UserView : ResourceView<CentralServer.User>
+    {
+    }
+}
