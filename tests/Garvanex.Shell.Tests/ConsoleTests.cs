@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CentralServer;
+using Garvanex.Data;
+using Garvanex.Shell.Views;
+using Garvanex.Shell.Views.MainView;
+using Garvanex.Shell.Views.TableViews;
+using Garvanex.Shell.Views.TableViews.Configuration.Servers;
+using Xunit;
+
+namespace Garvanex.Shell.Tests
+{
+    public class ConsoleTests
+    {
+        [Fact]
+        public void MainWindowListsOnlyViewsWithPermissionAndEveryFeature()
+        {
+            Session.Start();
+            var permissions = new[] { AdminPermissions.Servers, AdminPermissions.Maps, AdminPermissions.Events };
+
+            using ( var form = new MainForm( permissions, new[] { Feature.Events } ) )
+            {
+                // Maps lacks its feature, Opc one of its two; None and the banner carry no permission.
+                Assert.Equal( new[]
+                              {
+                                  ViewType.Servers, ViewType.Servers2, ViewType.EventActionRules, ViewType.Events, ViewType.Actions,
+                                  ViewType.GlobalEvents, ViewType.Counters, ViewType.EventConditions, ViewType.EventSchedules
+                              }, form.ViewTypes.ToArray() );
+            }
+            using ( var form = new MainForm( permissions, new[] { Feature.Events, Feature.OpcServer, Feature.Maps } ) )
+            {
+                Assert.Contains( ViewType.Opc, form.ViewTypes );
+                Assert.Contains( ViewType.Maps, form.ViewTypes );
+                Assert.DoesNotContain( ViewType.Users, form.ViewTypes );
+            }
+        }
+
+        [Fact]
+        public async Task TableViewListsWhatTheServerHoldsAndSearchNarrowsIt()
+        {
+            CentralServerHost host = Session.Start();
+            host.Add( new ServerGroup { Title = "Backup group" } );
+            // Without a message loop here, loads must not wait for the Windows Forms context.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
+            using ( var view = new ServersTableView() )
+            {
+                var viewModel = (ResourceTableViewModel)view.TableViewModel;
+                await RefreshAsync( viewModel );
+
+                Assert.Equal( new[] { "Backup group", Environment.MachineName }, viewModel.Items.Select( x => x.Title ).OrderBy( x => x, StringComparer.Ordinal ) );
+
+                viewModel.Search( "backup" );
+                Assert.Equal( new[] { "Backup group" }, viewModel.Items.Where( x => x.IsVisible ).Select( x => x.Title ) );
+                viewModel.Search( "nowhere" );
+                Assert.DoesNotContain( viewModel.Items, x => x.IsVisible );
+            }
+        }
+
+        internal static Task RefreshAsync<T>( TableViewModel<T> viewModel ) where T : class, ITableItem
+        {
+            return (Task)typeof( TableViewModel<T> ).GetMethod( "RefreshDataAsync", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic )
+                                                   .Invoke( viewModel, null );
+        }
+    }
+}
