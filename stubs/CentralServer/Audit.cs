@@ -25,4 +25,19 @@ namespace CentralServer.Audit
         public int MaxDaysToHold { get; set; } = 90;
         public int MaxRecordsToHold { get; set; } = 10000;
     }
+
+    /// <summary>An event as the server recorded it, with the titles its user and object had then.</summary>
+    public class AuditRecord
+    {
+        public DateTime Time { get; set; }
+        public EventType EventType { get; set; }
+        public string ServerTitle { get; set; }
+        /// <summary>0: an event of the server itself.</summary>
+        public int UserId { get; set; }
+        public string UserTitle { get; set; }
+        /// <summary>0: an event on no object.</summary>
+        public int ObjectId { get; set; }
+        public string ObjectTitle { get; set; }
+        public ResourceType ObjectType { get; set; }
+    }
 }

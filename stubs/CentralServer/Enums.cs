@@ -79,6 +79,12 @@ namespace CentralServer
         None = 0, Filter = 1, MappingTable = 2
     }
 
+    /// <summary>What the server knows of an object at run time.</summary>
+    public enum ObjectState
+    {
+        Unknown, Online, Offline, NotConnected
+    }
+
     public enum StorageDriveType
     {
         Local, Shared

@@ -5,18 +5,22 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using CentralServer.Audit;
 using Garvanex.Data;
 
 namespace CentralServer
 {
     /// <summary>
     /// Starts with the built-in administrator account and this machine as its one server. Ids are
-    /// positive and its own. Every change passes through Apply.
+    /// positive and its own. Every change passes through Apply. It records the audit events that
+    /// its own server's audit policy lists.
     /// </summary>
     public class CentralServerHost
     {
         private readonly Dictionary<int, CSObject> _objects = new Dictionary<int, CSObject>();
         private readonly List<AdminSession> _sessions = new List<AdminSession>();
+        private readonly List<AuditRecord> _audit = new List<AuditRecord>();
+        private readonly int _serverId;
         private int _lastId = SystemId.BuiltInAdministratorAccount;
 
         private static readonly RelationType[] RelationTypes =
@@ -49,7 +53,8 @@ namespace CentralServer
                 AdminPermissions = Enum.GetValues(typeof(AdminPermissions)).Cast<AdminPermissions>().ToList(),
                 UserPermissions = Enum.GetValues(typeof(GlobalUserPermissions)).Cast<GlobalUserPermissions>().ToList()
             };
-            Add(new Server { Title = Environment.MachineName, Address = Environment.MachineName });
+            _serverId = Add(new Server { Title = Environment.MachineName, Address = Environment.MachineName });
+            Record(null, EventType.ServerStarted, null);
         }
 
         public IList<AdminSession> Sessions
@@ -60,7 +65,7 @@ namespace CentralServer
         /// <summary>The address must name this machine.</summary>
         public AdminSession SignIn(string address, string login, string password)
         {
-            if (!new[] { "localhost", "127.0.0.1", "::1", Environment.MachineName }.Contains(address, StringComparer.OrdinalIgnoreCase))
+            if (!IsThisMachine(address))
                 throw new InvalidOperationException("No central server answers at " + address + ".");
             lock (this)
             {
@@ -70,8 +75,14 @@ namespace CentralServer
                     throw new UnauthorizedAccessException("Wrong login or password.");
                 var session = new AdminSession(this, (User)user.Clone(), address);
                 _sessions.Add(session);
+                Record(session.CurrentUser, EventType.SignIn, null);
                 return session;
             }
+        }
+
+        private static bool IsThisMachine(string address)
+        {
+            return new[] { "localhost", "127.0.0.1", "::1", Environment.MachineName }.Contains(address, StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>Puts an object into the server directly, as if created by an update; sets and returns its new id.</summary>
@@ -85,7 +96,11 @@ namespace CentralServer
 
         internal void SignOut(AdminSession session)
         {
-            lock (this) _sessions.Remove(session);
+            lock (this)
+            {
+                if (_sessions.Remove(session))
+                    Record(session.CurrentUser, EventType.SignOut, null);
+            }
         }
 
         internal ObjectResult GetObjects(ObjectRequestEx request)
@@ -133,9 +148,12 @@ namespace CentralServer
                 }
                 foreach (var item in items)
                 {
+                    CSObject old;
+                    _objects.TryGetValue(item.CSObject.Id, out old);
                     if (item.IsDelete)
                     {
                         Delete(item.CSObject.Id);
+                        Record(session?.CurrentUser, EventType.ObjectDeleted, old);
                         continue;
                     }
                     var copy = (CSObject)((CSObject)item.CSObject).Clone();
@@ -158,6 +176,7 @@ namespace CentralServer
                         }
                     }
                     _objects[copy.Id] = copy;
+                    Record(session?.CurrentUser, old == null ? EventType.ObjectCreated : EventType.ObjectChanged, copy);
                 }
                 return newIds;
             }
@@ -191,6 +210,53 @@ namespace CentralServer
                             list[i] = newId;
                 }
             }
+        }
+
+        /// <summary>
+        /// Records an event of the user (null: of the server itself) on the resource (null: on none) if
+        /// the audit policy lists its type, then drops the records past the policy's limits. Events on
+        /// objects other than resources are not recorded.
+        /// </summary>
+        private void Record(User user, EventType type, CSObject obj)
+        {
+            var policies = _objects.Values.OfType<Policies>().FirstOrDefault(x => x.ServerId == _serverId);
+            var resource = obj as Resource;
+            if (policies == null || !policies.GetAuditPolicy().Events.Contains(type) || obj != null && resource == null)
+                return;
+            var policy = policies.GetAuditPolicy();
+            _audit.Add(new AuditRecord
+            {
+                Time = DateTime.Now,
+                EventType = type,
+                ServerTitle = ((Resource)_objects[_serverId]).Title,
+                UserId = user == null ? 0 : user.Id,
+                UserTitle = user == null ? null : user.Title,
+                ObjectId = resource == null ? 0 : resource.Id,
+                ObjectTitle = resource == null ? null : resource.Title,
+                ObjectType = resource == null ? ResourceType.NoneResource : resource.Type
+            });
+            if (policy.MaxDaysToHold > 0)
+                _audit.RemoveAll(x => x.Time < DateTime.Now.AddDays(-policy.MaxDaysToHold));
+            if (_audit.Count > policy.MaxRecordsToHold)
+                _audit.RemoveRange(0, _audit.Count - policy.MaxRecordsToHold);
+        }
+
+        internal List<AuditRecord> GetAuditRecords()
+        {
+            lock (this) return DeepCopy.Of(_audit);
+        }
+
+        /// <summary>Servers at this machine's address are online; no device is attached to the stand-in.</summary>
+        internal ObjectState GetObjectState(int id)
+        {
+            CSObject obj;
+            lock (this) _objects.TryGetValue(id, out obj);
+            var server = obj as Server;
+            if (server != null)
+                return IsThisMachine(server.Address) ? ObjectState.Online : ObjectState.Offline;
+            return obj is Device || obj is DeviceCustom || obj is DeviceChannel || obj is DataSource || obj is DataSourceCustom
+                || obj is VideoWall || obj is ExternalService || obj is AccessControlDevice || obj is AccessDoor || obj is OpcClient
+                ? ObjectState.NotConnected : ObjectState.Unknown;
         }
 
         internal IList<RelationType> GetRelationTypes()
@@ -289,6 +355,23 @@ namespace CentralServer
         public IList<RelationType> GetRelationTypes()
         {
             return Host.GetRelationTypes();
+        }
+
+        /// <summary>The signed-in sessions of the server.</summary>
+        public IList<AdminSession> GetSessions()
+        {
+            return Host.Sessions;
+        }
+
+        public ObjectState GetObjectState(int id)
+        {
+            return Host.GetObjectState(id);
+        }
+
+        /// <summary>The server's audit records, oldest first.</summary>
+        public List<AuditRecord> GetAuditRecords()
+        {
+            return Host.GetAuditRecords();
         }
 
         /// <summary>The licensed features' codes. The stand-in holds no licence.</summary>

@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using CentralServer;
+using CentralServer.Audit;
+using Garvanex.Shell.Views.TableViews.Audit;
+using Garvanex.Shell.Views.TableViews.Monitoring.UserSessions;
+using Xunit;
+
+namespace Garvanex.Shell.Tests
+{
+    public class MonitoringTests
+    {
+        private class UserJournal : AuditJournalViewModel
+        {
+            public UserJournal() : base( true )
+            {
+            }
+
+            public Task<bool> Load() => RefreshDataAsync();
+
+            public void Export( string path ) => OnExportToCsv( new ExportToCsvEventArgs { Path = path } );
+        }
+
+        private static void Update( params CSObject[] objects )
+        {
+            var request = new UpdateRequest();
+            request.UpdateRequestObjects.AddRange( objects.Select( x => x.ToUpdateRequestObject() ) );
+            Globals.CurrentSession.DataManager.AdminSession.Update( request );
+        }
+
+        private static void AddUser( string title ) => Update( new User { Id = -1, Title = title, Login = title } );
+
+        [Fact]
+        public async Task OnlyThePolicysEventsAreRecordedUpToItsLimit()
+        {
+            CentralServerHost host = Session.Start();
+            Policies policies = Globals.CurrentSession.DataManager.AdminSession.GetObjects( new ObjectRequestEx( CSObjectTypes.Server ) )
+                                       .GetCsObjects<Policies>().Single();
+            policies.GetAuditPolicy().Events = new List<EventType> { EventType.ObjectCreated };
+            policies.GetAuditPolicy().MaxRecordsToHold = 2;
+            Update( policies );
+            AddUser( "a" );
+            AddUser( "b" );
+            AddUser( "c" );
+            host.SignIn( "localhost", SystemId.BuiltInAdministratorLogin, "" );
+
+            var journal = new UserJournal();
+            await journal.Load();
+
+            Assert.Equal( new[] { "c", "b" }, journal.Items.Select( x => x.Value.ObjectTitle ) );
+        }
+
+        [Fact]
+        public async Task ExportWritesTheVisibleRowsQuoted()
+        {
+            Session.Start();
+            AddUser( "Smith, Jo" );
+            AddUser( "Smith \"Jo\"" );
+            AddUser( "Brown" );
+            var journal = new UserJournal();
+            await journal.Load();
+            journal.Search( "smith" );
+            string path = Path.GetTempFileName();
+
+            journal.Export( path );
+
+            string[] lines = File.ReadAllLines( path );
+            File.Delete( path );
+            Assert.Equal( 3, lines.Length );
+            Assert.Equal( "Time,User,Event,Object,Kind", lines[0] );
+            Assert.EndsWith( ",Administrator,Object created,\"Smith \"\"Jo\"\"\",User", lines[1] );
+            Assert.EndsWith( ",Administrator,Object created,\"Smith, Jo\",User", lines[2] );
+        }
+
+        [Fact]
+        public void SessionOfTheSignedInUserIsListed()
+        {
+            Session.Start();
+            using ( var view = new UserSessionsTableView() )
+            {
+                view.TableViewModel.Refresh();
+                for ( DateTime end = DateTime.Now.AddSeconds( 10 ); view.Grid.Rows.Count == 0 && DateTime.Now < end; )
+                {
+                    Application.DoEvents();
+                }
+
+                Assert.Equal( new object[] { "Administrator", "admin", "localhost" },
+                              view.Grid.Rows.Cast<DataGridViewRow>().Single().Cells.Cast<DataGridViewCell>().Take( 3 ).Select( x => x.Value ) );
+            }
+        }
+    }
+}
