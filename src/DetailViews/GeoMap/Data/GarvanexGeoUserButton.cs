@@ -7,6 +7,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 	using System.Linq;
 	using System.Windows;
 	using CentralServer;
+	using MapItem = CentralServer.MapItem;
 	using Garvanex.Controls;
 	using Garvanex.Controls.CustomRepositoryItem.Generic;
 	using Garvanex.Controls.Editors.CustomIconTextEdit;

@@ -23,6 +23,7 @@ using SharpDX;
 
 namespace Garvanex.Shell.Views.DetailViews.Map.Data
 {
+  using UserButton = Garvanex.D2D.Maps.UserButton;
   /// <summary>
   /// Пользовательская кнопка
   /// </summary>

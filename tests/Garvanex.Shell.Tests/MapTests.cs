@@ -1,0 +1,153 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows;
+using CentralServer;
+using Garvanex.D2D;
+using Garvanex.D2D.Maps;
+using Garvanex.D2D.Maps.GeoMap;
+using Garvanex.Shell.Views.DetailViews.GeoMap.Data;
+using Garvanex.Shell.Views.DetailViews.Map.Data;
+using Xunit;
+using MapItem = CentralServer.MapItem;
+
+namespace Garvanex.Shell.Tests
+{
+    public class MapTests
+    {
+        private readonly CentralServerHost _host = Session.SignIn();
+        private readonly GarvanexMapDataFactory _factory = new GarvanexMapDataFactory();
+
+        private static T Ui<T>( object item )
+        {
+            return (T)( (IUiPropertiesProvider)item ).GetUiProperties( null );
+        }
+
+        [Fact]
+        public void Create_NumbersDefaultTitlesByKindAndShowsLinkedNames()
+        {
+            int channel = _host.Add( new DeviceChannel { Title = "Gate" } );
+            var records = new[] { MapItemType.Camera, MapItemType.Door, MapItemType.Camera, (MapItemType)99, MapItemType.Camera }
+                .Select( x => new MapItem { Type = (int)x } ).ToList();
+            records[2].LinkedResourceId = channel;
+
+            var scene = GarvanexMapData.Create( new CentralServer.Map(), records );
+
+            Assert.Equal( new[] { "Camera 1", "Door 1", "Gate", "Camera 3" }, scene.Items.Select( x => x.Title ) );
+        }
+
+        [Fact]
+        public void SavedItems_ComeBackFromTheServerWithTheirLook()
+        {
+            var scene = (GarvanexMapData)_factory.CreateMapData();
+            scene.Map.Title = "Plan";
+            var camera = (GarvanexCamera)_factory.CreateMapItem( scene, MapItemType.Camera );
+            scene.Items.Add( camera );
+            var ui = Ui<GarvanexCamera.GarvanexCameraUiProperties>( camera );
+            ui.TitleColor = Color.Red;
+            ui.IsIconRotatable = true;
+            camera.Location = new System.Windows.Point( 10, 20 );
+            var request = new UpdateRequest();
+            request.UpdateRequestObjects.Add( new UpdateRequestObject( scene.Map ) );
+            foreach ( IGarvanexMapObject item in scene.Items )
+            {
+                item.UpdateCSObjectUiData( scene );
+                request.UpdateRequestObjects.Add( new UpdateRequestObject( item.CSObject ) );
+            }
+
+            var session = Globals.CurrentSession.DataManager.AdminSession;
+            var load = new ObjectRequestEx();
+            load.Ids.Add( session.Update( request )[scene.Map.Id] );
+            var result = session.GetObjects( load );
+            var loaded = (GarvanexCamera)GarvanexMapData.Create( result.GetCsObjects<CentralServer.Map>().Single(), result.GetCsObjects<MapItem>() ).Items.Single();
+
+            Assert.Equal( Color.Red.ToArgb(), Ui<GarvanexCamera.GarvanexCameraUiProperties>( loaded ).TitleColor.ToArgb() );
+            Assert.True( loaded.IsIconRotatable );
+            Assert.Equal( new System.Windows.Point( 10, 20 ), loaded.Location );
+        }
+
+        [Fact]
+        public void Initialize_RejectsUnreadableUiData()
+        {
+            var scene = (GarvanexMapData)_factory.CreateMapData();
+
+            Assert.False( new GarvanexDoor().Initialize( scene, new MapItem { UIData = "<UiData" } ) );
+        }
+
+        [Fact]
+        public void DoorStateIcons_FallBackToDefaultsAndEmptyColourIsNone()
+        {
+            var door = (GarvanexDoor)_factory.CreateMapItem( _factory.CreateMapData(), MapItemType.Door );
+            door.BitmapInfo2 = new BitmapInfo( "gone", SharpDX.Color.Red );
+            door.BitmapInfo3 = new BitmapInfo( "mine", null );
+            Globals.BitmapCache["mine"] = new Bitmap( 16, 16 );
+            try
+            {
+                var ui = Ui<GarvanexDoor.GarvanexDoorUiProperties>( door );
+
+                Assert.Equal( "_101", ui.BitmapInfoUiProperties1.IconId );
+                Assert.Equal( "_102", ui.BitmapInfoUiProperties2.IconId );
+                Assert.Equal( "mine", ui.BitmapInfoUiProperties3.IconId );
+                ui.BitmapInfoUiProperties2.IconColor = Color.Empty;
+                Assert.Null( door.BitmapInfo2.Color );
+                Assert.Equal( "_102", door.BitmapInfo2.Id );
+            }
+            finally
+            {
+                Globals.BitmapCache.Remove( "mine" );
+            }
+        }
+
+        [Fact]
+        public void IconId_FallsBackToTheBuiltInOneAndChoosingItStoresNone()
+        {
+            var camera = (GarvanexCamera)_factory.CreateMapItem( _factory.CreateMapData(), MapItemType.Camera );
+            camera.IconId = "gone";
+            var ui = Ui<GarvanexCamera.GarvanexCameraUiProperties>( camera );
+
+            Assert.Equal( "_9", ui.IconId );
+            ui.IconId = "_9";
+            Assert.Null( camera.IconId );
+        }
+
+        [Fact]
+        public void GeoMapData_KeepsHomeAndLockInUiDataAndDefaultsOnUnreadableData()
+        {
+            var map = new GeoMap();
+            var data = new GarvanexGeoGeoMapData( map ) { HomePosition = new GeoCoordinate( 55.75, 37.62 ), LockPosition = true };
+            data.UpdateCsObject( data );
+
+            var loaded = new GarvanexGeoGeoMapData( map );
+            var broken = new GarvanexGeoGeoMapData( new GeoMap { UIData = "garbage" } );
+
+            Assert.Equal( new GeoCoordinate( 55.75, 37.62 ), loaded.HomePosition );
+            Assert.True( loaded.LockPosition );
+            Assert.Equal( default( GeoCoordinate ), broken.HomePosition );
+            Assert.False( broken.LockPosition );
+        }
+
+        [Fact]
+        public void GeoCreate_SkipsItemTypesTheFactoryDoesNotMake()
+        {
+            var records = new[] { new MapItem { Type = 99 }, new MapItem { Type = (int)MapItemType.UserButton } };
+
+            var scene = GarvanexGeoGeoMapData.Create( new GarvanexGeoMapDataFactory(), new GeoMap(), records );
+
+            Assert.IsType<GarvanexGeoUserButton>( scene.Items.Single() );
+        }
+
+        [Fact]
+        public void GeoFactory_CameraRadiusFollowsTheBounds()
+        {
+            var factory = new GarvanexGeoMapDataFactory();
+            var small = (GeoMapData)factory.CreateMapData();
+            var large = (GeoMapData)factory.CreateMapData();
+            large.Bounds = new Rect( 0, 0, 1024, 1024 );
+
+            foreach ( var scene in new[] { small, large } )
+            {
+                var camera = factory.CreateMapItem( scene, MapItemType.Camera );
+                Assert.Equal( 707.1, Ui<GarvanexGeoCamera.GarvanexGeoCameraUiProperties>( camera ).Radius );
+            }
+        }
+    }
+}
