@@ -1,6 +1,10 @@
 using CentralServer;
 using Garvanex.Data;
 using Garvanex.Shell.Data;
+using Xunit;
+
+// The tests share Globals (the current session): one at a time.
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
 
 namespace Garvanex.Shell.Tests
 {
