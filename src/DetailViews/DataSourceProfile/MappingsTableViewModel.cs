@@ -6,8 +6,6 @@ using CentralServer;
 using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Bindings;
 using Garvanex.Infrastructure.Bindings.Commands;
-using Garvanex.Shell.Logic;
-using Garvanex.Shell.Views.DetailViews.Storage;
 
 namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
 {
@@ -97,7 +95,7 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
         public IEnumerable GetSelectedItems()
         {
             // Returns an empty sequence rather than null when no selection has been set yet.
-            return _selectedItems ?? Enumerable.Empty<DirectoriesTableItem>();
+            return _selectedItems ?? Enumerable.Empty<MappingsTableItem>();
         }
 
         public void SetSelectedItems(IEnumerable items)
