@@ -312,6 +312,12 @@ namespace CentralServer
             return Host.GetInheritedPermissions(memberId);
         }
 
+        /// <summary>The groups of the directory that users sign in through; LDAP user groups map them.</summary>
+        public List<ExternalUserGroup> GetExternalUserGroups()
+        {
+            return LocalDirectory.GetGroups();
+        }
+
         public void SignOut()
         {
             IsSignedIn = false;

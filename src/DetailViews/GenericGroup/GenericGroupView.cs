@@ -8,12 +8,13 @@ using Garvanex.Data;
 using Garvanex.Shell.Data;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
+using Garvanex.Shell.Views.DetailViews.Shared.AdministrationProfile;
 using Garvanex.Views;
 
 namespace Garvanex.Shell.Views.DetailViews.GenericGroup
 {
     /// <summary>
-    /// The editor of a group: its details and its members.
+    /// The editor of a group: its details, its members and, for a group of users, its permissions.
     /// </summary>
     public class GenericGroupView<T> : ResourceView<T> where T : ResourceGroup
     {
@@ -26,6 +27,10 @@ namespace Garvanex.Shell.Views.DetailViews.GenericGroup
                 Activator = () => new MembersView { ViewModel = new MembersPageViewModel() }
             } );
             ( (ResourceViewModel<T>)ViewModel ).PageViewModelInfos.Register( new PageViewModelInfo( PageViewType.Members ) );
+            if ( typeof( IPermissionHolder ).IsAssignableFrom( typeof( T ) ) )
+            {
+                PermissionsView.AddTo( this, ( (ResourceViewModel<T>)ViewModel ).PageViewModelInfos );
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using Garvanex.Infrastructure.Bindings.Commands;
@@ -78,9 +79,19 @@ namespace Garvanex.Controls
                                                                                 DataSourceUpdateMode mode = DataSourceUpdateMode.OnPropertyChanged )
             where TControl : Control
         {
-            var binding = new Binding( Path( controlMember.Body ), source, Path( sourceMember.Body ), true, mode );
+            string path = Path( sourceMember.Body );
+            var binding = new Binding( Path( controlMember.Body ), source, path, true, mode );
             control.DataBindings.Add( binding );
             _unbind.Add( () => control.DataBindings.Remove( binding ) );
+            var notifier = source as INotifyPropertyChanged;
+            if ( notifier == null ) return;
+            // Mono's Binding doesn't follow INotifyPropertyChanged: the control reads the changed value here.
+            PropertyChangedEventHandler changed = ( s, e ) =>
+            {
+                if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == path.Split( '.' )[0] ) binding.ReadValue();
+            };
+            notifier.PropertyChanged += changed;
+            _unbind.Add( () => notifier.PropertyChanged -= changed );
         }
 
         /// <summary>
