@@ -89,7 +89,7 @@ namespace Garvanex.Shell.Tests
                 grid.CurrentCell = grid.Rows[0].Cells[0];
                 grid.CurrentCell = grid.Rows[1].Cells[0];
 
-                Assert.Equal( 1, grid.SelectedRows.Count );
+                Assert.Single( grid.SelectedRows );
                 Assert.Equal( page.ExternalGroups[1].Title, Descendants( details ).OfType<DevExpress.XtraEditors.TextEdit>().Single().Text );
             }
             string picked = page.ExternalGroups[1].Title;
