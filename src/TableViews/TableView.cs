@@ -17,7 +17,7 @@ namespace Garvanex.Shell.Views.TableViews
     public class TableView<T> : GarvanexXtraView where T : class, ITableItem
     {
         private readonly ToolStrip _toolbar = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
-        private readonly ToolStripTextBox _search = new ToolStripTextBox { Name = "Search" };
+        private readonly TextBox _search = new TextBox { Name = "Search", Width = 200 };
         private readonly FlowLayoutPanel _filters = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
         private readonly List<Tuple<string, Func<T, object>>> _columns = new List<Tuple<string, Func<T, object>>>();
         private List<T> _rows = new List<T>();
@@ -35,7 +35,7 @@ namespace Garvanex.Shell.Views.TableViews
             Controls.Add( _filters );
             Controls.Add( _toolbar );
             _toolbar.Items.Add( new ToolStripButton( Properties.Resources.TableView_Refresh_Text, null, ( s, e ) => viewModel.Refresh() ) );
-            _toolbar.Items.Add( _search );
+            _filters.Controls.Add( _search );
             _search.TextChanged += ( s, e ) => viewModel.Search( _search.Text );
             ViewModel = TableViewModel = viewModel;
             viewModel.Actions.CollectionChanged += ( s, e ) => AddActions( e.NewItems );
@@ -93,7 +93,7 @@ namespace Garvanex.Shell.Views.TableViews
                     button.Text = a.Text;
                     button.Enabled = a.CanExecute( null );
                 };
-                _toolbar.Items.Insert( _toolbar.Items.IndexOf( _search ), button );
+                _toolbar.Items.Add( button );
             }
         }
 
