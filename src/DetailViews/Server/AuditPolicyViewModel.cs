@@ -2,7 +2,6 @@ using CentralServer;
 using CentralServer.Audit;
 using Garvanex.Data;
 using Garvanex.Infrastructure;
-using Garvanex.Data.AuditRecords;
 using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Bindings;
 using Garvanex.Infrastructure.Utililities;

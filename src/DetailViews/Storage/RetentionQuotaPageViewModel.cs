@@ -1,6 +1,5 @@
 using System;
 using Garvanex.Infrastructure.Bindings;
-using Garvanex.Infrastructure.Bindings.Validation;
 using Garvanex.Infrastructure.Annotations;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Views.DetailViews.Server;
