@@ -1,9 +1,9 @@
 // Stand-in for the video-surveillance central server's object model and API: reports and counters.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Serialization;
+using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 
 namespace CentralServer
 {
@@ -71,33 +71,50 @@ namespace CentralServer
         }
     }
 
+    /// <summary>
+    /// A counter report's settings as an XML element in the report's parameters. Enumerations are kept as
+    /// numbers, so that a value this side does not know still reads back.
+    /// </summary>
     public static class ParameterHelper
     {
-        private static readonly DataContractSerializer Serializer = new DataContractSerializer(typeof(CounterReportConfig));
-
         /// <summary>Settings of a report with no or unreadable parameters are the defaults.</summary>
         public static CounterReportConfig DecodeAsCounterReportConfig(ReportConfig report)
         {
-            if (!string.IsNullOrEmpty(report.Parameters))
+            var config = new CounterReportConfig();
+            try
             {
-                try
+                var e = XElement.Parse(report.Parameters ?? "");
+                Func<string, int> number = name => (int?)e.Attribute(name) ?? 0;
+                config.ChartType = (ReportChartTypes)number("Chart");
+                config.ValueType = (ReportValueTypes)number("Value");
+                config.GroupingInterval = (ReportGroupingIntervals)number("Grouping");
+                config.PieGroupType = (ReportPieGroupTypes)number("PieGroup");
+                config.FilterFromTime = new TimeSpan((long?)e.Attribute("From") ?? 0);
+                config.FilterToTime = new TimeSpan((long?)e.Attribute("To") ?? 0);
+                config.SumCounters = number("Sum") != 0;
+                config.FilterWeekDays.UnionWith(e.Elements("Day").Select(x => (DayOfWeek)(int)x));
+                config.Counters.AddRange(e.Elements("Counter").Select(x => new CounterReportConfig.Counter
                 {
-                    using (var reader = XmlReader.Create(new StringReader(report.Parameters)))
-                        return (CounterReportConfig)Serializer.ReadObject(reader);
-                }
-                catch (Exception e) when (e is SerializationException || e is XmlException)
-                {
-                }
+                    ChannelId = (int?)x.Attribute("Channel") ?? 0, DeviceCounterId = (int?)x.Attribute("Id") ?? 0, Name = (string)x
+                }));
             }
-            return new CounterReportConfig();
+            catch (Exception ex) when (ex is XmlException || ex is FormatException)
+            {
+                return new CounterReportConfig();
+            }
+            return config;
         }
 
         public static void Encode(CounterReportConfig config, ReportConfig report)
         {
-            var text = new StringWriter();
-            using (var writer = XmlWriter.Create(text))
-                Serializer.WriteObject(writer, config);
-            report.Parameters = text.ToString();
+            report.Parameters = new XElement("Counters",
+                new XAttribute("Chart", (int)config.ChartType), new XAttribute("Value", (int)config.ValueType),
+                new XAttribute("Grouping", (int)config.GroupingInterval), new XAttribute("PieGroup", (int)config.PieGroupType),
+                new XAttribute("From", config.FilterFromTime.Ticks), new XAttribute("To", config.FilterToTime.Ticks),
+                new XAttribute("Sum", config.SumCounters ? 1 : 0),
+                config.FilterWeekDays.Select(x => new XElement("Day", (int)x)),
+                config.Counters.Select(x => new XElement("Counter", new XAttribute("Channel", x.ChannelId), new XAttribute("Id", x.DeviceCounterId), x.Name))
+            ).ToString(SaveOptions.DisableFormatting);
         }
     }
 

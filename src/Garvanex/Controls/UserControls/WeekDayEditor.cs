@@ -29,6 +29,7 @@ namespace Garvanex.Controls.UserControls
         public WeekDayEditor()
         {
             AutoSize = true;
+            WrapContents = false;
             _days = Enumerable.Range( 0, 7 ).Select( x => (DayOfWeek)( ( x + 1 ) % 7 ) )
                               .Select( x => new CheckBox { Text = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName( x ), Tag = x, AutoSize = true } )
                               .ToArray();
