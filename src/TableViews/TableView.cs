@@ -126,7 +126,11 @@ namespace Garvanex.Shell.Views.TableViews
     /// </summary>
     public class ResourceTableView : TableView<ResourceTableItem>
     {
-        public ResourceTableView( params CSObjectTypes[] types ) : base( new ResourceTableViewModel( types ) )
+        public ResourceTableView( params CSObjectTypes[] types ) : this( new ResourceTableViewModel( types ) )
+        {
+        }
+
+        protected ResourceTableView( ResourceTableViewModel viewModel ) : base( viewModel )
         {
             AddColumn( Properties.Resources.TableView_Title_Column, x => x.Title );
             AddColumn( Properties.Resources.TableView_Kind_Column, x => x.Kind );

@@ -139,6 +139,12 @@ namespace CentralServer
         public int ServerId { get; set; }
         /// <summary>The channel's video analytics counters; their ChannelId is the channel's Id.</summary>
         public List<VcaCounters.Counter> Counters { get; set; } = new List<VcaCounters.Counter>();
+        public MotionDetectorMode MotionDetectorMode { get; set; }
+    }
+
+    public enum MotionDetectorMode
+    {
+        Disabled, HardwareOrSoftwareHighPerformance, HardwareOrSoftwareHighAccuracy, Hardware, SoftwareHighPerformance, SoftwareHighAccuracy
     }
 
     public class DeviceChannelGroup : ResourceGroup { public DeviceChannelGroup() : base(ResourceType.DeviceChannelGroup) { } }

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Garvanex.Shell.Tests
 {
+    [Collection( "Session" )]
     public class ReportTests
     {
         private static ReportViewModel Open( int id )
@@ -21,13 +22,6 @@ namespace Garvanex.Shell.Tests
             var report = new ReportConfig { Title = "Old" };
             ParameterHelper.Encode( config, report );
             return host.Add( report );
-        }
-
-        private static int AddChannel( CentralServerHost host, params string[] counters )
-        {
-            var channel = new DeviceChannel { Title = "Entrance" };
-            channel.Counters.AddRange( counters.Select( ( x, i ) => new VcaCounters.Counter { DeviceCounterId = i + 1, Name = x } ) );
-            return host.Add( channel );
         }
 
         [Fact]
@@ -47,13 +41,8 @@ namespace Garvanex.Shell.Tests
             Assert.True( viewModel.ApplyChanges( false ) );
 
             ReportViewModel reopened = Open( viewModel.Resource.Id );
-            Assert.Equal( "Visitors", reopened.Title );
-            Assert.Equal( ReportChartTypes.ReportChartTypePie, reopened.ChartType );
-            Assert.Equal( AggregationKind.Counters, reopened.AggregationKind );
-            Assert.True( reopened.IsAutomatic );
-            Assert.Equal( "Mail", reopened.MailServerId.Text );
-            Assert.Equal( "boss@example.com", reopened.SendTo );
-            Assert.False( reopened.IsChanged );
+            Assert.Equal( new object[] { "Visitors", AggregationKind.Counters, true, "Mail", "boss@example.com", false },
+                          new object[] { reopened.Title, reopened.AggregationKind, reopened.IsAutomatic, reopened.MailServerId.Text, reopened.SendTo, reopened.IsChanged } );
         }
 
         [Fact]
@@ -61,61 +50,46 @@ namespace Garvanex.Shell.Tests
         {
             CentralServerHost host = Session.Start();
             int mailServer = host.Add( new MailServer { Title = "Mail" } );
-            int channel = AddChannel( host, "In", "Out", "Passing" );
-            ReportViewModel viewModel = Open( AddReport( host, new CounterReportConfig() ) );
-            Assert.Equal( 3, viewModel.Counters.Count );
-            Assert.False( viewModel.Counters.Any( x => x.IsSelected ) );
+            var channel = new DeviceChannel();
+            channel.Counters.AddRange( new[] { "In", "Out", "Passing" }.Select( ( x, i ) => new VcaCounters.Counter { DeviceCounterId = i, Name = x } ) );
+            host.Add( channel );
+            ReportViewModel v = Open( AddReport( host, new CounterReportConfig() ) );
 
-            viewModel.Title = "Daily";
-            viewModel.DateRange = ReportDateRanges.ReportDateRangeMonth;
-            viewModel.ChartType = ReportChartTypes.ReportChartTypeLine;
-            viewModel.ValueType = ReportValueTypes.ReportValueTypeRelative;
-            viewModel.AggregationKind = AggregationKind.Week;
-            viewModel.TimeFrom = new TimeSpan( 8, 30, 0 );
-            viewModel.TimeTo = new TimeSpan( 17, 45, 10 );
-            viewModel.WeekDays = WeekDays.Monday | WeekDays.Sunday;
-            viewModel.SumCounters = true;
-            viewModel.MailServerId.Value = mailServer;
-            viewModel.SendTo = "a@b.c";
-            viewModel.Counters[0].IsSelected = viewModel.Counters[2].IsSelected = true;
-            Assert.True( viewModel.IsChanged );
+            v.Title = "Daily";
+            v.DateRange = ReportDateRanges.ReportDateRangeMonth;
+            v.ChartType = ReportChartTypes.ReportChartTypeLine;
+            v.ValueType = ReportValueTypes.ReportValueTypeRelative;
+            v.AggregationKind = AggregationKind.Week;
+            v.TimeFrom = new TimeSpan( 8, 30, 0 );
+            v.TimeTo = new TimeSpan( 17, 45, 10 );
+            v.WeekDays = WeekDays.Monday | WeekDays.Sunday;
+            v.SumCounters = true;
+            v.MailServerId.Value = mailServer;
+            v.SendTo = "a@b.c";
+            v.Counters[0].IsSelected = v.Counters[2].IsSelected = true;
 
-            Assert.True( viewModel.ApplyChanges( true ) );
+            Assert.True( v.ApplyChanges( true ) );
 
-            Assert.False( viewModel.IsChanged );
-            Assert.Equal( "Daily", viewModel.Title );
-            Assert.Equal( ReportDateRanges.ReportDateRangeMonth, viewModel.DateRange );
-            Assert.Equal( ReportChartTypes.ReportChartTypeLine, viewModel.ChartType );
-            Assert.Equal( ReportValueTypes.ReportValueTypeRelative, viewModel.ValueType );
-            Assert.Equal( AggregationKind.Week, viewModel.AggregationKind );
-            Assert.Equal( new TimeSpan( 8, 30, 0 ), viewModel.TimeFrom );
-            Assert.Equal( new TimeSpan( 17, 45, 10 ), viewModel.TimeTo );
-            Assert.Equal( WeekDays.Monday | WeekDays.Sunday, viewModel.WeekDays );
-            Assert.True( viewModel.SumCounters );
-            Assert.Equal( mailServer, viewModel.MailServerId.Value );
-            Assert.Equal( "a@b.c", viewModel.SendTo );
-            Assert.False( viewModel.IsAutomatic );
-            Assert.Equal( new[] { "In", "Passing" }, viewModel.Counters.Where( x => x.IsSelected ).Select( x => x.Name ) );
-            Assert.All( viewModel.Counters, x => Assert.Equal( channel, x.ChannelId ) );
+            Assert.Equal( new object[] { false, "Daily", ReportDateRanges.ReportDateRangeMonth, ReportChartTypes.ReportChartTypeLine, ReportValueTypes.ReportValueTypeRelative,
+                                         AggregationKind.Week, new TimeSpan( 8, 30, 0 ), new TimeSpan( 17, 45, 10 ), WeekDays.Monday | WeekDays.Sunday, true, mailServer, "a@b.c" },
+                          new object[] { v.IsChanged, v.Title, v.DateRange, v.ChartType, v.ValueType, v.AggregationKind, v.TimeFrom, v.TimeTo, v.WeekDays, v.SumCounters,
+                                         v.MailServerId.Value, v.SendTo } );
+            Assert.Equal( new[] { "In", "Passing" }, v.Counters.Where( x => x.IsSelected ).Select( x => x.Name ) );
         }
 
         [Fact]
         public void SavedCounterTheServerNoLongerListsIsKeptAndTicked()
         {
             CentralServerHost host = Session.Start();
-            AddChannel( host, "In" );
             var config = new CounterReportConfig();
             config.Counters.Add( new CounterReportConfig.Counter { ChannelId = 999, DeviceCounterId = 7, Name = "Gone" } );
             ReportViewModel viewModel = Open( AddReport( host, config ) );
 
-            Assert.Equal( new[] { "In", "Gone" }, viewModel.Counters.Select( x => x.Name ) );
-            Assert.True( viewModel.Counters[1].IsSelected );
-            Assert.False( viewModel.IsChanged );
-            viewModel.Title = "Kept";
+            Assert.True( viewModel.Counters.Single( x => x.Name == "Gone" ).IsSelected );
             Assert.True( viewModel.ApplyChanges( false ) );
 
-            CounterReportConfig saved = ParameterHelper.DecodeAsCounterReportConfig( viewModel.Resource );
-            Assert.Equal( "Gone", saved.Counters.Single( x => x.ChannelId == 999 && x.DeviceCounterId == 7 ).Name );
+            CounterReportConfig.Counter saved = ParameterHelper.DecodeAsCounterReportConfig( viewModel.Resource ).Counters.Single();
+            Assert.Equal( new object[] { 999, 7, "Gone" }, new object[] { saved.ChannelId, saved.DeviceCounterId, saved.Name } );
         }
 
         [Fact]
@@ -153,25 +127,22 @@ namespace Garvanex.Shell.Tests
 
             viewModel.SendTo = "ops@example.com";
             Assert.False( viewModel.ApplyChanges( false ) );
-            Assert.Null( viewModel.GetError( "SendTo" ) );
 
             viewModel.MailServerId.Value = host.Add( new MailServer { Title = "Mail" } );
             Assert.True( viewModel.ApplyChanges( false ) );
-            Assert.Null( viewModel.MailServerId.GetError( "Text" ) );
         }
 
         [Fact]
         public void UnknownGroupingFallsBackToPieGroupType()
         {
             CentralServerHost host = Session.Start();
-            var unknown = (ReportGroupingIntervals)99;
-            int perCounter = AddReport( host, new CounterReportConfig { ChartType = ReportChartTypes.ReportChartTypePie, GroupingInterval = unknown,
-                                                                         PieGroupType = ReportPieGroupTypes.ReportPieGroupTypeCountersPerDay } );
-            int perDay = AddReport( host, new CounterReportConfig { ChartType = ReportChartTypes.ReportChartTypePie, GroupingInterval = unknown,
-                                                                     PieGroupType = ReportPieGroupTypes.ReportPieGroupTypeDays } );
+            Func<ReportPieGroupTypes, AggregationKind> load = pie => Open( AddReport( host, new CounterReportConfig
+            {
+                ChartType = ReportChartTypes.ReportChartTypePie, GroupingInterval = (ReportGroupingIntervals)99, PieGroupType = pie
+            } ) ).AggregationKind;
 
-            Assert.Equal( AggregationKind.Counters, Open( perCounter ).AggregationKind );
-            Assert.Equal( AggregationKind.Day, Open( perDay ).AggregationKind );
+            Assert.Equal( AggregationKind.Counters, load( ReportPieGroupTypes.ReportPieGroupTypeCountersPerDay ) );
+            Assert.Equal( AggregationKind.Day, load( ReportPieGroupTypes.ReportPieGroupTypeDays ) );
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Garvanex.Shell.Views.TableViews.Configuration.Channels
 {
     public class ChannelsTableView : ResourceTableView
     {
-        public ChannelsTableView() : base( CSObjectTypes.DeviceChannel, CSObjectTypes.DeviceChannelGroup )
+        public ChannelsTableView() : base( new ChannelsTableViewModel() )
         {
         }
     }
