@@ -61,13 +61,6 @@ namespace Garvanex.Shell.Views.DetailViews.Report
             Add( Resources.ReportDetailPageView_MailServer, row );
             bindings.AddBinding( icon, x => x.Image, viewModel.MailServerId, x => x.Image, DataSourceUpdateMode.Never );
             bindings.AddBinding( mailServer, x => x.Text, viewModel.MailServerId, x => x.Text, DataSourceUpdateMode.Never );
-            // Mono's bindings do not follow INotifyPropertyChanged: read the picked server again.
-            PropertyChangedEventHandler read = ( s, e ) =>
-            {
-                foreach ( Binding binding in icon.DataBindings.Cast<Binding>().Concat( mailServer.DataBindings.Cast<Binding>() ) ) binding.ReadValue();
-            };
-            viewModel.MailServerId.PropertyChanged += read;
-            bindings.Register( new SimpleMonitor.Scope( () => viewModel.MailServerId.PropertyChanged -= read ) );
             bindings.AddCommandBinding( select, viewModel.SelectServerIdCommand );
             bindings.AddBinding( Add( Resources.ReportDetailPageView_SendTo, new TextBox() ), x => x.Text, viewModel, x => x.SendTo );
             bindings.Register( new DxPropertyErrorManager( this ) { DataSource = viewModel } );

@@ -67,12 +67,6 @@ namespace Garvanex.Shell.Views.DetailViews.Storage
                     _path.TextEdit.DataBindings[0].ReadValue();
                     _quota.TextEdit.DataBindings[0].ReadValue();
                 };
-                // and they throw on text that is no number (such as "" while typing): the quota then stays.
-                _quota.TextEdit.DataBindings[0].Parse += ( s2, e2 ) =>
-                {
-                    long quota;
-                    e2.Value = long.TryParse( (string)e2.Value, out quota ) ? quota : page.EditorViewModel.QuotaSpace;
-                };
                 ControlBindings.Register( new DxPropertyErrorManager( this ) { DataSource = page.EditorViewModel } );
             };
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using Garvanex.Infrastructure.Bindings.Commands;
@@ -81,17 +82,41 @@ namespace Garvanex.Controls
         {
             string path = Path( sourceMember.Body );
             var binding = new Binding( Path( controlMember.Body ), source, path, true, mode );
+            // Text that does not convert to the property's type leaves the property as it is.
+            binding.Parse += ( s, e ) =>
+            {
+                if ( e.Value == null || e.DesiredType.IsInstanceOfType( e.Value ) ) return;
+                try
+                {
+                    e.Value = TypeDescriptor.GetConverter( e.DesiredType ).ConvertFrom( null, CultureInfo.CurrentCulture, e.Value );
+                }
+                catch ( Exception )
+                {
+                    e.Value = GetValue( source, path );
+                }
+            };
             control.DataBindings.Add( binding );
             _unbind.Add( () => control.DataBindings.Remove( binding ) );
-            var notifier = source as INotifyPropertyChanged;
-            if ( notifier == null ) return;
             // Mono's Binding doesn't follow INotifyPropertyChanged: the control reads the changed value here.
+            int dot = path.LastIndexOf( '.' );
+            var notifier = ( dot < 0 ? source : GetValue( source, path.Substring( 0, dot ) ) ) as INotifyPropertyChanged;
+            if ( notifier == null ) return;
+            string name = path.Substring( dot + 1 );
             PropertyChangedEventHandler changed = ( s, e ) =>
             {
-                if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == path.Split( '.' )[0] ) binding.ReadValue();
+                if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == name ) binding.ReadValue();
             };
             notifier.PropertyChanged += changed;
             _unbind.Add( () => notifier.PropertyChanged -= changed );
+        }
+
+        private static object GetValue( object source, string path )
+        {
+            foreach ( string name in path.Split( '.' ) )
+            {
+                source = source.GetType().GetProperty( name ).GetValue( source, null );
+            }
+            return source;
         }
 
         /// <summary>
