@@ -82,6 +82,26 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
+        public void MailServerEditorStoresAFilledServerOnlyOnceItsHostIsSet()
+        {
+            Session.Start();
+            var view = new MailServerView();
+            var editor = (ResourceViewModel<MailServer>)view.ObjectViewModel;
+            editor.CreateObject();
+            var page = (MailServerDetailViewModel)( (MailServerDetailView)( (Garvanex.Views.ViewWrapper)view.ShowPage( PageViewType.Details ) ).View ).ViewModel;
+            page.Port = 25;
+            page.Sender = "alerts@example.com";
+
+            Assert.False( editor.ApplyChanges( false ) );
+            page.Host = "smtp.example.com";
+            Assert.True( editor.ApplyChanges( false ) );
+
+            MailServer stored = Globals.CurrentSession.DataManager.Do( x => x.GetObjects( new ObjectRequestEx( CSObjectTypes.MailServer ) ) ).GetCsObjects<MailServer>().Single();
+            Assert.Equal( "smtp.example.com:25", stored.Title );
+            Assert.Equal( "alerts@example.com", stored.Sender );
+        }
+
+        [Fact]
         public void NewGroupIsStoredWithItsMembersAndTheAdministratorCannotJoinAUserGroup()
         {
             CentralServerHost host = Session.Start();
