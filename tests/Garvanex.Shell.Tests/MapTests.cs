@@ -1,12 +1,19 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows;
+using System.Windows.Forms;
 using CentralServer;
+using Garvanex.Controls.UserControls;
 using Garvanex.D2D;
 using Garvanex.D2D.Maps;
 using Garvanex.D2D.Maps.GeoMap;
+using Garvanex.Shell.Views.DetailViews;
+using Garvanex.Shell.Views.DetailViews.GeoMap;
 using Garvanex.Shell.Views.DetailViews.GeoMap.Data;
+using Garvanex.Shell.Views.DetailViews.Map;
 using Garvanex.Shell.Views.DetailViews.Map.Data;
+using Garvanex.Shell.Views.DetailViews.Shared;
 using Xunit;
 using MapItem = CentralServer.MapItem;
 
@@ -148,6 +155,120 @@ namespace Garvanex.Shell.Tests
                 var camera = factory.CreateMapItem( scene, MapItemType.Camera );
                 Assert.Equal( 707.1, Ui<GarvanexGeoCamera.GarvanexGeoCameraUiProperties>( camera ).Radius );
             }
+        }
+
+        /// <summary>
+        /// Opens the editor on the object (a new one for id 0) in its dialog, as the program does, and shows the page.
+        /// </summary>
+        private static ResourceViewModel<T> Open<T>( CSGarvanexObjectView view, int id, PageViewType type, out Control page ) where T : Resource
+        {
+            var editor = (ResourceViewModel<T>)view.ObjectViewModel;
+            if ( id == 0 ) editor.CreateObject();
+            else editor.LoadObject( id );
+            new ObjectEditorForm( view ).Show();
+            page = view.ShowPage( type );
+            return editor;
+        }
+
+        private static IEnumerable<string> Titles( Control page )
+        {
+            return ( (MapEditorView)page ).Editor.Scene.Items.Select( x => x.Title );
+        }
+
+        [Fact]
+        public void MapView_KeepsTheItemsOfANewMap()
+        {
+            Control page;
+            var view = new MapView();
+            var editor = Open<CentralServer.Map>( view, 0, PageViewType.Details, out page );
+            ( (ResourceDetailViewModel)( (ResourceDetailView)page ).ViewModel ).ViewTitle = "Plan";
+            var map = (MapEditorView)view.ShowPage( PageViewType.Map );
+            map.Editor.AddItem( MapItemType.Camera );
+            map.Editor.AddItem( MapItemType.Door );
+            Assert.True( editor.ApplyChanges( false ) );
+
+            Open<CentralServer.Map>( new MapView(), editor.Resource.Id, PageViewType.Map, out page );
+
+            Assert.Equal( new[] { "Camera 1", "Door 1" }, Titles( page ) );
+        }
+
+        [Fact]
+        public void GeoMapView_KeepsTitleAndItemsOfANewMap()
+        {
+            Control page;
+            var view = new GeoMapView();
+            var editor = Open<GeoMap>( view, 0, PageViewType.Details, out page );
+            ( (MapDetailViewModel)( (MapDetailView)page ).ViewModel ).Title = "Harbour";
+            var map = (MapEditorView)view.ShowPage( PageViewType.Map );
+            map.Editor.AddItem( MapItemType.Camera );
+            map.Editor.AddItem( MapItemType.UserButton );
+            Assert.True( editor.ApplyChanges( false ) );
+
+            view = new GeoMapView();
+            Open<GeoMap>( view, editor.Resource.Id, PageViewType.Details, out page );
+
+            Assert.Equal( "Harbour", ( (GarvanexTextBox)page.Controls.Find( "_titleDetailedTextbox", true )[0] ).TextEdit.Text );
+            Assert.Equal( new[] { "Camera 1", "User button 1" }, Titles( view.ShowPage( PageViewType.Map ) ) );
+        }
+
+        [Fact]
+        public void MapDetailView_ShowsTheChosenOrganizationAndLocksItOnceSaved()
+        {
+            int organization = _host.Add( new Organization { Title = "Acme" } );
+            Control page;
+            var editor = Open<GeoMap>( new GeoMapView(), 0, PageViewType.Details, out page );
+            var details = (MapDetailViewModel)( (MapDetailView)page ).ViewModel;
+            var box = (GarvanexIconEditBox)page.Controls.Find( "_organizationEdit", true )[0];
+            details.Title = "Harbour";
+            details.OrganizationId.Value = organization;
+            Assert.Equal( "Acme", box.GarvanexIconTextEditButton.IconTextEdit.Text );
+
+            Assert.True( editor.ApplyChanges( true ) );
+
+            Assert.False( box.Enabled );
+        }
+
+        [Fact]
+        public void MapDetails_LoadsAndSavesTitleAndOrganization()
+        {
+            var map = new GeoMap { Id = -1, Title = "Old", OrganizationId = 7 };
+            var page = new MapDetailViewModel();
+            page.Load( map, new ObjectResult() );
+            Assert.Equal( "Old", page.Title );
+            Assert.Equal( 7, page.OrganizationId.Value );
+
+            page.Title = "New";
+            page.OrganizationId.Value = 9;
+            page.Save( map, new UpdateRequest() );
+
+            Assert.Equal( "New", map.Title );
+            Assert.Equal( 9, map.OrganizationId );
+        }
+
+        [Theory]
+        [InlineData( -1, 0, true )]
+        [InlineData( 5, 0, false )]
+        [InlineData( -1, 3, false )]
+        public void MapDetails_OrganizationChangesOnlyOnANewMapOutsideAnOrganization( int id, int currentOrganization, bool canChange )
+        {
+            Globals.CurrentSession.CurrentOrganizationId = currentOrganization;
+            var page = new MapDetailViewModel();
+            page.Load( new GeoMap { Id = id, Title = "Harbour" }, new ObjectResult() );
+
+            Assert.Equal( canChange, page.ChangeOrganizationCommand.CanExecute( null ) );
+        }
+
+        [Fact]
+        public void MapDetails_EmptyTitleIsInvalid()
+        {
+            var page = new MapDetailViewModel();
+            page.Load( new GeoMap { Id = -1, Title = "Harbour" }, new ObjectResult() );
+            Assert.True( page.Validate() );
+
+            page.Title = " ";
+
+            Assert.False( page.Validate() );
+            Assert.NotNull( page.GetError( "Title" ) );
         }
     }
 }

@@ -19,6 +19,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap
 		{
 			this.OrganizationId = new ResourceIdImageTextProperty();
 			this.RegisterSubModel(() => this.OrganizationId);
+			this.RegisterProperty<MapDetailViewModel, bool>(x => x.IsNew, true);
 			// The title is required: empty or whitespace titles fail validation with the title
 			// error message.
 			this.AddValidationRule(

@@ -83,15 +83,21 @@ namespace Garvanex.Controls
             var binding = new Binding( Path( controlMember.Body ), source, path, true, mode );
             control.DataBindings.Add( binding );
             _unbind.Add( () => control.DataBindings.Remove( binding ) );
-            var notifier = source as INotifyPropertyChanged;
-            if ( notifier == null ) return;
-            // Mono's Binding doesn't follow INotifyPropertyChanged: the control reads the changed value here.
-            PropertyChangedEventHandler changed = ( s, e ) =>
+            // Mono's Binding doesn't follow INotifyPropertyChanged: the control reads the changed value here, also when
+            // an object on the path (x.A of x.A.B) announces its own property.
+            object target = source;
+            foreach ( string name in path.Split( '.' ) )
             {
-                if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == path.Split( '.' )[0] ) binding.ReadValue();
-            };
-            notifier.PropertyChanged += changed;
-            _unbind.Add( () => notifier.PropertyChanged -= changed );
+                var notifier = target as INotifyPropertyChanged;
+                if ( notifier == null ) return;
+                PropertyChangedEventHandler changed = ( s, e ) =>
+                {
+                    if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == name ) binding.ReadValue();
+                };
+                notifier.PropertyChanged += changed;
+                _unbind.Add( () => notifier.PropertyChanged -= changed );
+                target = target.GetType().GetProperty( name ).GetValue( target, null );
+            }
         }
 
         /// <summary>

@@ -40,5 +40,10 @@ namespace Garvanex.Shell.Views.Common
             resource = (IResource)list.SelectedItem;
             return true;
         }
+
+        public static bool SelectOrganization( ref IResource resource )
+        {
+            return SelectResource( ref resource, Resources.Utils_SelectOrganization_Caption, true, CSObjectTypes.Organization );
+        }
     }
 }
