@@ -97,17 +97,21 @@ namespace Garvanex.Controls
             };
             control.DataBindings.Add( binding );
             _unbind.Add( () => control.DataBindings.Remove( binding ) );
-            // Mono's Binding doesn't follow INotifyPropertyChanged: the control reads the changed value here.
-            int dot = path.LastIndexOf( '.' );
-            var notifier = ( dot < 0 ? source : GetValue( source, path.Substring( 0, dot ) ) ) as INotifyPropertyChanged;
-            if ( notifier == null ) return;
-            string name = path.Substring( dot + 1 );
-            PropertyChangedEventHandler changed = ( s, e ) =>
+            // Mono's Binding doesn't follow INotifyPropertyChanged: the control reads the changed value here, also when
+            // an object on the path (x.A of x.A.B) announces its own property.
+            object target = source;
+            foreach ( string name in path.Split( '.' ) )
             {
-                if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == name ) binding.ReadValue();
-            };
-            notifier.PropertyChanged += changed;
-            _unbind.Add( () => notifier.PropertyChanged -= changed );
+                var notifier = target as INotifyPropertyChanged;
+                if ( notifier == null ) return;
+                PropertyChangedEventHandler changed = ( s, e ) =>
+                {
+                    if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == name ) binding.ReadValue();
+                };
+                notifier.PropertyChanged += changed;
+                _unbind.Add( () => notifier.PropertyChanged -= changed );
+                target = target.GetType().GetProperty( name ).GetValue( target, null );
+            }
         }
 
         private static object GetValue( object source, string path )
