@@ -42,8 +42,6 @@ namespace Garvanex.Shell.Tests
         {
             CentralServerHost host = Session.Start();
             host.Add( new ServerGroup { Title = "Backup group" } );
-            // Without a message loop here, loads must not wait for the Windows Forms context.
-            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
             using ( var view = new ServersTableView() )
             {
                 var viewModel = (ResourceTableViewModel)view.TableViewModel;

@@ -77,16 +77,12 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
-        public void SessionOfTheSignedInUserIsListed()
+        public async Task SessionOfTheSignedInUserIsListed()
         {
             Session.Start();
             using ( var view = new UserSessionsTableView() )
             {
-                view.TableViewModel.Refresh();
-                for ( DateTime end = DateTime.Now.AddSeconds( 10 ); view.Grid.Rows.Count == 0 && DateTime.Now < end; )
-                {
-                    Application.DoEvents();
-                }
+                await ConsoleTests.RefreshAsync( view.TableViewModel );
 
                 Assert.Equal( new object[] { "Administrator", "admin", "localhost" },
                               view.Grid.Rows.Cast<DataGridViewRow>().Single().Cells.Cast<DataGridViewCell>().Take( 3 ).Select( x => x.Value ) );

@@ -15,6 +15,8 @@ namespace Garvanex.Shell.Tests
     {
         public static CentralServerHost Start()
         {
+            // Tests run no message loop: views must not make loads wait for the Windows Forms context.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
             var host = new CentralServerHost();
             AdminSession session = host.SignIn( "localhost", SystemId.BuiltInAdministratorLogin, string.Empty );
             Globals.CurrentSession = new GarvanexConnection( session );
