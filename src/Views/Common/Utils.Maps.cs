@@ -10,14 +10,14 @@ namespace Garvanex.Shell.Views.Common
     public static partial class Utils
     {
         /// <summary>
-        /// Lets the user pick, in a modal dialog, defaultResource or one of the server's resources that filter passes,
-        /// starting at resource. False, leaving resource as it is, when the user cancels.
+        /// Lets the user pick, in a modal dialog, defaultResource (when given) or one of the server's resources that filter
+        /// passes, starting at resource. False, leaving resource as it is, when the user cancels.
         /// </summary>
         public static bool SelectAddableResource( ref IResource resource, string caption, string tableCaption, Func<IResource, bool> filter,
                                                   IResource defaultResource )
         {
             var request = new ObjectRequestEx( (CSObjectTypes[])Enum.GetValues( typeof( CSObjectTypes ) ) );
-            var resources = new[] { defaultResource }.Concat( Globals.CurrentSession.DataManager.Do( x => x.GetObjects( request ) )
+            var resources = new[] { defaultResource }.Where( x => x != null ).Concat( Globals.CurrentSession.DataManager.Do( x => x.GetObjects( request ) )
                 .GetCsObjects<IResource>().Where( filter ) ).ToList();
             var list = new ListBox { Dock = DockStyle.Fill, DisplayMember = "Title", IntegralHeight = false };
             var ok = new Button { Text = Resources.Utils_SelectAddableResource_Ok, DialogResult = DialogResult.OK };
@@ -33,7 +33,7 @@ namespace Garvanex.Shell.Views.Common
                 form.Controls.AddRange( new Control[] { list, buttons, new Label { Text = tableCaption, Dock = DockStyle.Top } } );
                 list.Items.AddRange( resources.ToArray<object>() );
                 int id = resource != null ? resource.Id : 0;
-                list.SelectedIndex = Math.Max( 0, resources.FindIndex( x => x.Id == id ) );
+                list.SelectedIndex = resources.Count == 0 ? -1 : Math.Max( 0, resources.FindIndex( x => x.Id == id ) );
                 list.DoubleClick += ( s, e ) => form.DialogResult = DialogResult.OK;
                 if ( form.ShowDialog() != DialogResult.OK ) return false;
             }
