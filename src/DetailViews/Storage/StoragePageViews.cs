@@ -60,13 +60,6 @@ namespace Garvanex.Shell.Views.DetailViews.Storage
                 ControlBindings.AddBinding( _path.TextEdit, x => x.EditValue, page.EditorViewModel, x => x.Path );
                 ControlBindings.AddBinding( _quota.TextEdit, x => x.EditValue, page.EditorViewModel, x => x.QuotaSpace );
                 ControlBindings.AddCommandBinding( _save, page.EditorViewModel.SaveCommand );
-                // Mono's bindings don't follow PropertyChanged: the fields read the directory that the editor takes.
-                page.EditorViewModel.PropertyChanged += ( s2, e2 ) =>
-                {
-                    if ( e2.PropertyName != "TableItem" ) return;
-                    _path.TextEdit.DataBindings[0].ReadValue();
-                    _quota.TextEdit.DataBindings[0].ReadValue();
-                };
                 ControlBindings.Register( new DxPropertyErrorManager( this ) { DataSource = page.EditorViewModel } );
             };
         }
