@@ -50,11 +50,6 @@ namespace Garvanex.Shell.Views.MainView
             get { return _views.Items.Cast<ListViewItem>().Select( x => (ViewType)x.Tag ); }
         }
 
-        public Control CurrentView
-        {
-            get { return _content.Controls.Cast<Control>().FirstOrDefault(); }
-        }
-
         /// <summary>
         /// A view is listed when the user holds its RequiredPermission and the licence every RequiredFeature;
         /// one without a RequiredPermission (None, the banner) is not listed.

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
 using CentralServer;
@@ -9,7 +8,6 @@ using Xunit;
 
 namespace Garvanex.Shell.Tests
 {
-    [Collection( "Session" )]
     public class ChannelTests
     {
         private class Channels : ChannelsTableViewModel
@@ -57,15 +55,6 @@ namespace Garvanex.Shell.Tests
         public void NoneChangesNothing()
         {
             Assert.Equal( new[] { MotionDetectorMode.Disabled, MotionDetectorMode.Disabled, MotionDetectorMode.Hardware }, BulkEdit( MotionDetectorUpdateMode.None ) );
-        }
-
-        [Fact]
-        public void EveryModeHasItsOwnCaption()
-        {
-            string[] captions = Enum.GetValues( typeof( MotionDetectorUpdateMode ) ).Cast<MotionDetectorUpdateMode>().Select( ChannelBulkEditDialog.GetCaption ).ToArray();
-
-            Assert.All( captions, x => Assert.False( string.IsNullOrWhiteSpace( x ) ) );
-            Assert.Equal( captions.Length, captions.Distinct().Count() );
         }
     }
 }

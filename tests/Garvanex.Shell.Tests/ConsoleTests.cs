@@ -20,19 +20,17 @@ namespace Garvanex.Shell.Tests
             Session.Start();
             var permissions = new[] { AdminPermissions.Servers, AdminPermissions.Maps, AdminPermissions.Events };
 
-            using ( var form = new MainForm( permissions, new[] { Feature.Events } ) )
+            using ( var form = new MainForm( permissions, Globals.Features ) )
             {
-                // Maps lacks its feature, Opc one of its two; None and the banner carry no permission.
-                Assert.Equal( new[]
-                              {
-                                  ViewType.Servers, ViewType.Servers2, ViewType.EventActionRules, ViewType.Events, ViewType.Actions,
-                                  ViewType.GlobalEvents, ViewType.Counters, ViewType.EventConditions, ViewType.EventSchedules
-                              }, form.ViewTypes.ToArray() );
+                // The stand-in holds no licence: only the views that need no feature; None and the banner carry no permission.
+                Assert.Equal( new[] { ViewType.Servers, ViewType.Servers2 }, form.ViewTypes.ToArray() );
             }
-            using ( var form = new MainForm( permissions, new[] { Feature.Events, Feature.OpcServer, Feature.Maps } ) )
+            using ( var form = new MainForm( permissions, new[] { Feature.Events, Feature.Maps } ) )
             {
-                Assert.Contains( ViewType.Opc, form.ViewTypes );
+                // Opc lacks one of its two features.
+                Assert.Contains( ViewType.Events, form.ViewTypes );
                 Assert.Contains( ViewType.Maps, form.ViewTypes );
+                Assert.DoesNotContain( ViewType.Opc, form.ViewTypes );
                 Assert.DoesNotContain( ViewType.Users, form.ViewTypes );
             }
         }

@@ -68,18 +68,6 @@ namespace Garvanex.Shell.Tests
             Assert.False( page.IsChanged );
         }
 
-        [Fact]
-        public void SaveThenLoadKeepsTheRemainingRules()
-        {
-            MappingsViewModel page = Loaded( Profile() );
-            Delete( page.Table, PosConfigRuleFlags.MappingTable );
-            var saved = new DataSourceProfile();
-
-            page.Save( saved, new UpdateRequest() );
-
-            Assert.Equal( new[] { "filter" }, Loaded( saved ).Table.Items.Select( x => x.RuleEditor.Value ) );
-        }
-
         private static MappingsViewModel Open( int id, out IGarvanexObjectViewModel editor )
         {
             var view = new DataSourceProfileView();

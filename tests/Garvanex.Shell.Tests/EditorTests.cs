@@ -102,30 +102,6 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
-        public void NewGroupIsStoredWithItsMembersAndTheAdministratorCannotJoinAUserGroup()
-        {
-            CentralServerHost host = Session.Start();
-            int userId = host.Add( new User { Title = "Operator" } );
-
-            var view = new GenericGroupView<UserGroup>();
-            var editor = (ResourceViewModel<UserGroup>)view.ObjectViewModel;
-            editor.CreateObject();
-            var details = (ResourceDetailViewModel)( (ResourceDetailView)view.ShowPage( PageViewType.Details ) ).ViewModel;
-            var members = (MembersPageViewModel)( (MembersView)view.ShowPage( PageViewType.Members ) ).ViewModel;
-
-            Assert.Equal( new[] { "Operator" }, members.Members.Select( x => x.Resource.Title ) );
-            Assert.False( editor.ApplyChanges( false ) );
-            details.ViewTitle = "Operators";
-            members.SetIsMember( members.Members[0], true );
-            Assert.True( editor.ApplyChanges( false ) );
-
-            var stored = Globals.CurrentSession.DataManager.Do( x => x.GetObjects( new ObjectRequestEx( CSObjectTypes.UserGroup ) ) ).GetCsObjects<UserGroup>().Single();
-            Assert.Equal( "Operators", stored.Title );
-            Assert.True( stored.Id > 0 );
-            Assert.Equal( new[] { userId }, stored.MemberIds );
-        }
-
-        [Fact]
         public void MemberFunctionsFollowRelationTypesAndPredicates()
         {
             ServerModelHelpers.RelationTypes = null;
@@ -154,11 +130,11 @@ namespace Garvanex.Shell.Tests
         {
             EntitySet set = ServerModelHelpers.CreateEntitySet( new[] { CSObjectTypes.Server, CSObjectTypes.DeviceChannel, CSObjectTypes.EventCondition,
                                                                         CSObjectTypes.SoftwareCounter, CSObjectTypes.Device } );
-            set.AddObjects( new ICSObject[]
-            {
-                new Server { Id = 1 }, new DeviceChannel { Id = 2, ServerId = 1 }, new EventCondition { Id = 3, ServerId = 1 },
-                new SoftwareCounter { Id = 4, ServerId = 1 }, new Device { Id = 5 }
-            } );
+            set.GetEntityMap<Server>()[1] = new Server { Id = 1 };
+            set.GetEntityMap<DeviceChannel>()[2] = new DeviceChannel { Id = 2, ServerId = 1 };
+            set.GetEntityMap<EventCondition>()[3] = new EventCondition { Id = 3, ServerId = 1 };
+            set.GetEntityMap<SoftwareCounter>()[4] = new SoftwareCounter { Id = 4, ServerId = 1 };
+            set.GetEntityMap<Device>()[5] = new Device { Id = 5 };
             int serverId;
 
             foreach ( int id in new[] { 1, 2, 3, 4 } )

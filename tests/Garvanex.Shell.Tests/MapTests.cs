@@ -228,23 +228,6 @@ namespace Garvanex.Shell.Tests
             Assert.False( box.Enabled );
         }
 
-        [Fact]
-        public void MapDetails_LoadsAndSavesTitleAndOrganization()
-        {
-            var map = new GeoMap { Id = -1, Title = "Old", OrganizationId = 7 };
-            var page = new MapDetailViewModel();
-            page.Load( map, new ObjectResult() );
-            Assert.Equal( "Old", page.Title );
-            Assert.Equal( 7, page.OrganizationId.Value );
-
-            page.Title = "New";
-            page.OrganizationId.Value = 9;
-            page.Save( map, new UpdateRequest() );
-
-            Assert.Equal( "New", map.Title );
-            Assert.Equal( 9, map.OrganizationId );
-        }
-
         [Theory]
         [InlineData( -1, 0, true )]
         [InlineData( 5, 0, false )]

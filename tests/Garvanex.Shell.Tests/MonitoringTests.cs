@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -14,9 +12,9 @@ namespace Garvanex.Shell.Tests
 {
     public class MonitoringTests
     {
-        private class UserJournal : AuditJournalViewModel
+        private class Journal : AuditJournalViewModel
         {
-            public UserJournal() : base( true )
+            public Journal( bool users ) : base( users )
             {
             }
 
@@ -35,23 +33,16 @@ namespace Garvanex.Shell.Tests
         private static void AddUser( string title ) => Update( new User { Id = -1, Title = title, Login = title } );
 
         [Fact]
-        public async Task OnlyThePolicysEventsAreRecordedUpToItsLimit()
+        public async Task UserJournalLeavesOutTheServersOwnRecords()
         {
-            CentralServerHost host = Session.Start();
-            Policies policies = Globals.CurrentSession.DataManager.AdminSession.GetObjects( new ObjectRequestEx( CSObjectTypes.Server ) )
-                                       .GetCsObjects<Policies>().Single();
-            policies.GetAuditPolicy().Events = new List<EventType> { EventType.ObjectCreated };
-            policies.GetAuditPolicy().MaxRecordsToHold = 2;
-            Update( policies );
-            AddUser( "a" );
-            AddUser( "b" );
-            AddUser( "c" );
-            host.SignIn( "localhost", SystemId.BuiltInAdministratorLogin, "" );
+            Session.Start();
+            var users = new Journal( true );
+            var servers = new Journal( false );
+            await users.Load();
+            await servers.Load();
 
-            var journal = new UserJournal();
-            await journal.Load();
-
-            Assert.Equal( new[] { "c", "b" }, journal.Items.Select( x => x.Value.ObjectTitle ) );
+            Assert.Equal( new[] { EventType.SignIn }, users.Items.Select( x => x.Value.EventType ).ToArray() );
+            Assert.Equal( new[] { EventType.SignIn, EventType.ServerStarted }, servers.Items.Select( x => x.Value.EventType ).ToArray() );
         }
 
         [Fact]
@@ -61,7 +52,7 @@ namespace Garvanex.Shell.Tests
             AddUser( "Smith, Jo" );
             AddUser( "Smith \"Jo\"" );
             AddUser( "Brown" );
-            var journal = new UserJournal();
+            var journal = new Journal( true );
             await journal.Load();
             journal.Search( "smith" );
             string path = Path.GetTempFileName();

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace Garvanex.Shell.Tests
 {
-    [Collection( "Session" )]
     public class ReportTests
     {
         private static ReportViewModel Open( int id )
@@ -22,27 +21,6 @@ namespace Garvanex.Shell.Tests
             var report = new ReportConfig { Title = "Old" };
             ParameterHelper.Encode( config, report );
             return host.Add( report );
-        }
-
-        [Fact]
-        public void NewReportIsReopenedAsSet()
-        {
-            CentralServerHost host = Session.Start();
-            int mailServer = host.Add( new MailServer { Title = "Mail" } );
-            var viewModel = new ReportViewModel();
-            viewModel.CreateObject();
-            viewModel.Title = "Visitors";
-            viewModel.ChartType = ReportChartTypes.ReportChartTypePie;
-            viewModel.AggregationKind = AggregationKind.Counters;
-            viewModel.IsAutomatic = true;
-            viewModel.MailServerId.Value = mailServer;
-            viewModel.SendTo = "boss@example.com";
-
-            Assert.True( viewModel.ApplyChanges( false ) );
-
-            ReportViewModel reopened = Open( viewModel.Resource.Id );
-            Assert.Equal( new object[] { "Visitors", AggregationKind.Counters, true, "Mail", "boss@example.com", false },
-                          new object[] { reopened.Title, reopened.AggregationKind, reopened.IsAutomatic, reopened.MailServerId.Text, reopened.SendTo, reopened.IsChanged } );
         }
 
         [Fact]

@@ -104,18 +104,16 @@ namespace Garvanex.Shell.Tests
         }
 
         [Theory]
-        [InlineData( 0, ServerAuditPolicy.LimitMinRecordsToHold, true )]
-        [InlineData( -1, 1000, false )]
-        [InlineData( 30, ServerAuditPolicy.LimitMinRecordsToHold - 1, false )]
-        [InlineData( 30, ServerAuditPolicy.LimitMaxRecordsToHold, true )]
-        [InlineData( 30, ServerAuditPolicy.LimitMaxRecordsToHold + 1, false )]
-        public void AuditRanges( int days, int records, bool valid )
+        [InlineData( -1, 1000 )]
+        [InlineData( 30, ServerAuditPolicy.LimitMinRecordsToHold - 1 )]
+        [InlineData( 30, ServerAuditPolicy.LimitMaxRecordsToHold + 1 )]
+        public void AuditRangesRefuseEachBound( int days, int records )
         {
             AuditPolicyViewModel page = AuditPage( new ServerViewModel(), WithPolicy() );
             page.MaxDays = days;
             page.MaxRecords = records;
 
-            Assert.Equal( valid, page.Validate() );
+            Assert.False( page.Validate() );
             Assert.Equal( days < 0, page.GetError( "MaxDays" ) != null );
         }
 

@@ -6,6 +6,7 @@ using CentralServer;
 using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Bindings;
 using Garvanex.Infrastructure.Bindings.Commands;
+using Garvanex.Shell.Views.DetailViews.Storage;
 
 namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
 {

@@ -7,6 +7,7 @@ using Garvanex.Infrastructure.Utililities;
 using Garvanex.Infrastructure.Validation;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
+using Garvanex.Shell.Views.DetailViews.Map.Data;
 
 namespace Garvanex.Shell.Views.DetailViews.MailServer
 {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using Garvanex.Shell.EntityImage;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
 using Garvanex.Shell.Views;

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using Garvanex.Shell.EntityImage;
 
 namespace Garvanex.Shell.Views.DetailViews.MailServer
 {

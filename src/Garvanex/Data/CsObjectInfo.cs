@@ -93,15 +93,6 @@ namespace Garvanex.Data
             _maps.Add(type, map);
         }
 
-        /// <summary>Puts each object into the map of its class; objects of other classes are left out.</summary>
-        public void AddObjects(IEnumerable<ICSObject> objects)
-        {
-            IEntityMap map;
-            foreach (var obj in objects)
-                if (_maps.TryGetValue(obj.GetType(), out map))
-                    map.Add(obj);
-        }
-
         /// <summary>The objects of class T and of its subclasses, by id.</summary>
         public IDictionary<int, T> GetEntityMap<T>()
         {

@@ -27,11 +27,6 @@ namespace Garvanex.Data
 
         /// <summary>0: the user works in no particular organization.</summary>
         public int CurrentOrganizationId { get; set; }
-
-        public User CurrentUser
-        {
-            get { return DataManager.AdminSession.CurrentUser; }
-        }
     }
 
     public class DataManager

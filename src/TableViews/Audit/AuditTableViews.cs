@@ -4,7 +4,7 @@ using System.Linq;
 using CentralServer;
 using CentralServer.Audit;
 using Garvanex.Data;
-using Garvanex.Data.AuditRecords;
+using Garvanex.Shell.Views.DetailViews.Shared.Audit;
 using Garvanex.Shell.Properties;
 
 namespace Garvanex.Shell.Views.TableViews.Audit
@@ -24,12 +24,12 @@ namespace Garvanex.Shell.Views.TableViews.Audit
                 AddColumn( Resources.Monitoring_Server_Column, x => x.ServerTitle );
             }
             AddColumn( Resources.Monitoring_User_Column, x => x.UserTitle );
-            AddColumn( Resources.AuditJournal_Event_Column, x => AuditEventNames.Get( x.EventType ) );
+            AddColumn( Resources.AuditJournal_Event_Column, x => AuditEventHelpers.EventInfoMap[x.EventType].Text );
             AddColumn( Resources.AuditJournal_Object_Column, x => x.ObjectTitle );
             AddColumn( Resources.TableView_Kind_Column, x => x.ObjectId == 0 ? null : new CsObjectInfo( x.ObjectType.ToCSObjectTypes() ).Name );
             foreach ( EventType type in Enum.GetValues( typeof( EventType ) ) )
             {
-                Filters.Add( new TableFilter<TableRow<AuditRecord>>( AuditEventNames.Get( type ), x => x.Value.EventType == type ) );
+                Filters.Add( new TableFilter<TableRow<AuditRecord>>( AuditEventHelpers.EventInfoMap[type].Text, x => x.Value.EventType == type ) );
             }
             Actions.Add( CreateExportToCsvAction() );
         }
