@@ -52,6 +52,14 @@ namespace Garvanex.Shell.Views.TableViews
                 };
                 _filters.Controls.Add( box );
             }
+            var clearAll = new Button { AutoSize = true, Text = viewModel.ClearAllFiltersCommand.Text, Enabled = false };
+            clearAll.Click += ( s, e ) => viewModel.ClearAllFiltersCommand.Execute( null );
+            viewModel.ClearAllFiltersCommand.CanExecuteChanged += ( s, e ) =>
+            {
+                clearAll.Text = viewModel.ClearAllFiltersCommand.Text;
+                clearAll.Enabled = viewModel.ClearAllFiltersCommand.CanExecute( null );
+            };
+            _filters.Controls.Add( clearAll );
             viewModel.FilterChanged += ( s, e ) => ShowRows();
             viewModel.SelectedItemsChanged += ( s, e ) => ShowSelection();
             Grid.SelectionChanged += ( s, e ) =>
@@ -107,7 +115,7 @@ namespace Garvanex.Shell.Views.TableViews
                 Grid.Rows.Add( _columns.Select( x => x.Item2( row ) ).ToArray() );
             }
             _showing = false;
-            ShowSelection();
+            TableViewModel.SetSelectedItems( _rows.Where( x => x.IsSelected ).ToList() );
         }
 
         private void ShowSelection()

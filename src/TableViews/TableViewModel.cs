@@ -168,7 +168,8 @@ namespace Garvanex.Shell.Views.TableViews
             }
 
             SelectedCount = selectedItems.Count;
-            _clearSelectionCommand.Text = string.Format( Resources.TableViewModel_SelectedCount_Format,
+            _clearSelectionCommand.Text = SelectedCount == 0 ? Resources.TableViewModel_ClearSelection_Text
+                                          : string.Format( Resources.TableViewModel_SelectedCount_Format,
                                                          SelectedCount.ToString( CultureInfo.InvariantCulture ) );
 
             OnBeginUpdate();

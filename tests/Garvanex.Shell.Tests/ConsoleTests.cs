@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CentralServer;
 using Garvanex.Data;
+using Garvanex.Shell.Properties;
 using Garvanex.Shell.Views;
 using Garvanex.Shell.Views.MainView;
 using Garvanex.Shell.Views.TableViews;
@@ -53,6 +54,24 @@ namespace Garvanex.Shell.Tests
                 Assert.Equal( new[] { "Backup group" }, viewModel.Items.Where( x => x.IsVisible ).Select( x => x.Title ) );
                 viewModel.Search( "nowhere" );
                 Assert.DoesNotContain( viewModel.Items, x => x.IsVisible );
+            }
+        }
+
+        [Fact]
+        public async Task RefreshKeepsTheSelectedCountEqualToTheSelectedRows()
+        {
+            CentralServerHost host = Session.Start();
+            host.Add( new ServerGroup { Title = "Backup group" } );
+            using ( var view = new ServersTableView() )
+            {
+                await RefreshAsync( view.TableViewModel );
+                view.Grid.SelectAll();
+                Assert.Equal( 2, view.TableViewModel.SelectedCount );
+
+                await RefreshAsync( view.TableViewModel );
+
+                Assert.Equal( view.Grid.SelectedRows.Count, view.TableViewModel.SelectedCount );
+                Assert.Equal( Resources.TableViewModel_ClearSelection_Text, view.TableViewModel.Actions[0].Text );
             }
         }
 

@@ -88,5 +88,22 @@ namespace Garvanex.Shell.Tests
                               view.Grid.Rows.Cast<DataGridViewRow>().Single().Cells.Cast<DataGridViewCell>().Take( 3 ).Select( x => x.Value ) );
             }
         }
+
+        [Fact]
+        public void ExportToAMissingFolderShowsItsMessage()
+        {
+            var shown = new List<string>();
+            var show = DialogUtils.Show;
+            DialogUtils.Show = ( text, caption, buttons, icon ) => { shown.Add( text ); return DialogResult.OK; };
+            try
+            {
+                new UserJournal().Export( Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString(), "journal.csv" ) );
+            }
+            finally
+            {
+                DialogUtils.Show = show;
+            }
+            Assert.Single( shown );
+        }
     }
 }

@@ -40,8 +40,15 @@ namespace Garvanex.Shell.Views.TableViews.Audit
             base.OnExportToCsv( eventArgs );
             var lines = new[] { Columns.Select( x => x.Item1 ) }
                 .Concat( Items.Where( x => x.IsVisible ).Select( row => Columns.Select( x => Text( x.Item2( row.Value ) ) ) ) );
-            File.WriteAllLines( eventArgs.Path, lines.Select( line => string.Join( ",", line.Select( x =>
-                x.IndexOfAny( new[] { ',', '"', '\r', '\n' } ) < 0 ? x : "\"" + x.Replace( "\"", "\"\"" ) + "\"" ) ) ) );
+            try
+            {
+                File.WriteAllLines( eventArgs.Path, lines.Select( line => string.Join( ",", line.Select( x =>
+                    x.IndexOfAny( new[] { ',', '"', '\r', '\n' } ) < 0 ? x : "\"" + x.Replace( "\"", "\"\"" ) + "\"" ) ) ) );
+            }
+            catch ( Exception e )
+            {
+                DialogUtils.ShowError( e.Message );
+            }
         }
     }
 }
