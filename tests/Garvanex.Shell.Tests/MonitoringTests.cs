@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -88,7 +90,7 @@ namespace Garvanex.Shell.Tests
             DialogUtils.Show = ( text, caption, buttons, icon ) => { shown.Add( text ); return DialogResult.OK; };
             try
             {
-                new UserJournal().Export( Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString(), "journal.csv" ) );
+                new Journal( true ).Export( Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString(), "journal.csv" ) );
             }
             finally
             {
