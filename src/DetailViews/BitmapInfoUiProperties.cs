@@ -56,5 +56,13 @@ namespace Garvanex.Shell.Views.DetailViews
     private String _iconId;
 
     #endregion
+
+    /// <summary>
+    /// What the door-state row shows as its value.
+    /// </summary>
+    public override string ToString()
+    {
+      return IconId;
+    }
   } // CLASS: BitmapInfoUiProperties
 } // NAMESPACE

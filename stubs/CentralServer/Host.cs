@@ -42,6 +42,22 @@ namespace CentralServer
             new RelationType(ResourceType.ExternalServiceGroup, ResourceType.ExternalService),
         };
 
+        /// <summary>Users and user groups may view these kinds of resource, and control channels, video walls, user buttons and doors; control depends on view.</summary>
+        private static readonly ResourcesPermission[] ResourcesPermissions =
+        {
+            new ResourcesPermission
+            {
+                ResourceTypes = { ResourceType.User, ResourceType.UserGroup, ResourceType.UserGroupLdap },
+                Items =
+                {
+                    Rights(true, ResourceType.DeviceChannel, ResourceType.DeviceChannelGroup, ResourceType.SharedChannel, ResourceType.VideoWall,
+                        ResourceType.VideoWallGroup, ResourceType.UserButton, ResourceType.UserButtonGroup, ResourceType.Door),
+                    Rights(false, ResourceType.Map, ResourceType.GeoMap, ResourceType.MapGroup, ResourceType.Layout, ResourceType.LayoutGroup,
+                        ResourceType.Report)
+                }
+            }
+        };
+
         public CentralServerHost()
         {
             _objects[SystemId.BuiltInAdministratorAccount] = new User
@@ -264,6 +280,20 @@ namespace CentralServer
             return RelationTypes.ToList();
         }
 
+        private static ResourcesPermissionItem Rights(bool control, params ResourceType[] types)
+        {
+            var item = new ResourcesPermissionItem { ResourceTypes = types.ToList() };
+            item.PermissionDict[ResourceRights.View] = ResourceRights.None;
+            if (control)
+                item.PermissionDict[ResourceRights.Control] = ResourceRights.View;
+            return item;
+        }
+
+        internal List<ResourcesPermission> GetResourcesPermissions()
+        {
+            return DeepCopy.Of(ResourcesPermissions).ToList();
+        }
+
         internal VcaCounters GetCounters()
         {
             var counters = new VcaCounters();
@@ -355,6 +385,12 @@ namespace CentralServer
         public IList<RelationType> GetRelationTypes()
         {
             return Host.GetRelationTypes();
+        }
+
+        /// <summary>Which rights users and user groups may hold on each kind of resource.</summary>
+        public List<ResourcesPermission> GetResourcesPermissions()
+        {
+            return Host.GetResourcesPermissions();
         }
 
         /// <summary>The signed-in sessions of the server.</summary>

@@ -94,7 +94,7 @@ namespace Garvanex.D2D.Maps.GeoMap
 		}
 	}
 
-	/// <summary>The editor's view of a geo map; the lock writes through to the scene.</summary>
+	/// <summary>The editor's view of a geo map, opened at its home position; the lock writes through to the scene.</summary>
 	public class GeoMapMapEditorController
 	{
 		private readonly GeoMapData _scene;
@@ -102,6 +102,7 @@ namespace Garvanex.D2D.Maps.GeoMap
 		public GeoMapMapEditorController(GeoMapData scene)
 		{
 			_scene = scene;
+			scene.CenterCoordinate = scene.HomePosition;
 		}
 
 		public int ZoomLevel { get; set; }

@@ -7,12 +7,14 @@ namespace Garvanex.D2D.Maps
 {
 	/// <summary>
 	/// Lists the scene (when it has UI properties of its own) and its items, adds an item of each
-	/// type through Factory, and edits the selected entry's UI properties in Grid.
+	/// type through Factory, and edits the selected entry's UI properties in Grid. On a geo map,
+	/// "Set home position" makes the current centre the home position.
 	/// </summary>
 	public class MapEditorControl : UserControl
 	{
 		private readonly ListBox _list = new ListBox { Dock = DockStyle.Left, Width = 220, IntegralHeight = false };
 		private readonly FlowLayoutPanel _buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+		private readonly Button _home = new Button { Text = "Set home position", AutoSize = true, Name = "SetHomePosition" };
 		private MapData _scene;
 		private IUiProperties _shown;
 		private bool _refreshing;
@@ -33,6 +35,13 @@ namespace Garvanex.D2D.Maps
 				button.Click += (s, e) => AddItem(type);
 				_buttons.Controls.Add(button);
 			}
+			_home.Click += (s, e) =>
+			{
+				var geo = (GeoMapData)_scene;
+				geo.HomePosition = geo.CenterCoordinate;
+				OnSceneChanged();
+			};
+			_buttons.Controls.Add(_home);
 			Controls.Add(grid);
 			Controls.Add(_list);
 			Controls.Add(_buttons);
@@ -58,6 +67,7 @@ namespace Garvanex.D2D.Maps
 			{
 				_scene = value;
 				Controller = value is GeoMapData geo ? new GeoMapMapEditorController(geo) : null;
+				_home.Visible = Controller != null;
 				_list.Items.Clear();
 				if (value is IUiPropertiesProvider)
 					_list.Items.Add(new Entry(value));

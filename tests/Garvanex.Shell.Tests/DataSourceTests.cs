@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using CentralServer;
 using Garvanex.Controls.Controls;
 using Garvanex.Infrastructure.Bindings;
@@ -101,6 +102,22 @@ namespace Garvanex.Shell.Tests
             Assert.True( editor.ApplyChanges( false ) );
 
             Assert.Equal( new[] { "filter" }, Open( id, out editor ).Table.Items.Select( x => x.RuleEditor.Value ) );
+        }
+
+        [Fact]
+        public void AValueEditedInTheGridIsSaved()
+        {
+            int id = Session.Start().Add( Profile() );
+            var view = new DataSourceProfileView();
+            view.ObjectViewModel.LoadObject( id );
+            new ObjectEditorForm( view ).Show();
+
+            UserTests.Descendants( view.ShowPage( PageViewType.Mappings ) ).OfType<DataGridView>().Single().Rows[0].Cells["Value"].Value = "edited";
+            Assert.True( view.ObjectViewModel.ApplyCommand.CanExecute( null ) );
+            Assert.True( view.ObjectViewModel.ApplyChanges( false ) );
+
+            IGarvanexObjectViewModel editor;
+            Assert.Equal( new[] { "edited", "table" }, Open( id, out editor ).Table.Items.Select( x => x.RuleEditor.Value ) );
         }
     }
 }

@@ -172,19 +172,17 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
-        public void GetVerbsFiltersByFromAndTo()
+        public void GetVerbsAfterSignInYieldsTheServersVerbsFilteredByFromAndTo()
         {
-            var item = new ResourcesPermissionItem { ResourceTypes = { ResourceType.DeviceChannel, ResourceType.Map } };
-            item.PermissionDict[ResourceRights.View] = ResourceRights.None;
-            ServerModelHelpers._resourcesPermissions = new List<ResourcesPermission>
-            {
-                new ResourcesPermission { ResourceTypes = { ResourceType.User, ResourceType.UserGroup }, Items = { item } }
-            };
+            Session.Start();
 
-            Assert.Equal( 4, ServerModelHelpers.GetVerbs( ResourceType.Any, ResourceType.Any ).Count() );
-            Verb verb = ServerModelHelpers.GetVerbs( ResourceType.UserGroup, ResourceType.Map ).Single();
-            Assert.Equal( ResourceType.UserGroup, verb.From );
-            Assert.Equal( ResourceType.Map, verb.To );
+            Verb[] verbs = ServerModelHelpers.GetVerbs( ResourceType.UserGroup, ResourceType.DeviceChannel ).ToArray();
+
+            Assert.Equal( new[] { ResourceRights.View, ResourceRights.Control }, verbs.Select( x => x.AllowedPermission ).ToArray() );
+            Assert.Equal( ResourceRights.View, verbs[1].DepenendsOn );
+            Assert.All( verbs, x => Assert.Equal( ResourceType.UserGroup, x.From ) );
+            Assert.Equal( new[] { ResourceRights.View }, ServerModelHelpers.GetVerbs( ResourceType.User, ResourceType.Map ).Select( x => x.AllowedPermission ).ToArray() );
+            Assert.Equal( 3, ServerModelHelpers.GetVerbs( ResourceType.Any, ResourceType.Report ).Count() );
             Assert.Empty( ServerModelHelpers.GetVerbs( ResourceType.Server, ResourceType.Any ) );
         }
     }

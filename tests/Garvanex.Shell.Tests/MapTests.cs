@@ -270,5 +270,38 @@ namespace Garvanex.Shell.Tests
             Assert.False( page.Validate() );
             Assert.NotNull( page.GetError( "Title" ) );
         }
+
+        [Fact]
+        public void GeoMapView_ReopensAtTheHomePositionSetFromTheCentre()
+        {
+            int id = _host.Add( new GeoMap { Title = "Harbour" } );
+            Control page;
+            var editor = Open<GeoMap>( new GeoMapView(), id, PageViewType.Map, out page );
+            MapEditorControl map = ( (MapEditorView)page ).Editor;
+            ( (GarvanexGeoGeoMapData.GarvanexGeoMapUiProperties)map.Grid.SelectedObject ).Center = new GeoCoordinate( 55.75, 37.62 );
+            ( (Button)map.Controls.Find( "SetHomePosition", true )[0] ).PerformClick();
+            Assert.True( editor.ApplyChanges( false ) );
+
+            Open<GeoMap>( new GeoMapView(), id, PageViewType.Map, out page );
+
+            Assert.Equal( new GeoCoordinate( 55.75, 37.62 ), ( (GeoMapData)( (MapEditorView)page ).Editor.Scene ).CenterCoordinate );
+        }
+
+        [Fact]
+        public void LinkedResourceRow_ShowsTheTitleAndTakesNoText()
+        {
+            int channel = _host.Add( new DeviceChannel { Title = "Gate" } );
+            Control page;
+            Open<CentralServer.Map>( new MapView(), 0, PageViewType.Map, out page );
+            MapEditorControl map = ( (MapEditorView)page ).Editor;
+            ( (GarvanexCamera)map.AddItem( MapItemType.Camera ) ).LinkedResourceId = channel;
+            GridItem root = map.Grid.SelectedGridItem;
+            while ( root.Parent != null ) root = root.Parent;
+            root.GridItems.Cast<GridItem>().SelectMany( x => x.GridItems.Cast<GridItem>() ).Single( x => x.Label == "Linked resource" ).Select();
+
+            TextBoxBase box = UserTests.Descendants( map.Grid ).OfType<TextBoxBase>().Single();
+            Assert.Equal( "Gate", box.Text );
+            Assert.True( box.ReadOnly );
+        }
     }
 }

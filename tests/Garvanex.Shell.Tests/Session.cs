@@ -21,6 +21,7 @@ namespace Garvanex.Shell.Tests
             AdminSession session = host.SignIn( "localhost", SystemId.BuiltInAdministratorLogin, string.Empty );
             Globals.CurrentSession = new GarvanexConnection( session );
             ServerModelHelpers.RelationTypes = session.GetRelationTypes();
+            ServerModelHelpers._resourcesPermissions = session.GetResourcesPermissions();
             return host;
         }
     }

@@ -103,7 +103,7 @@ namespace Garvanex.Shell.Tests
             Assert.Equal( picked, reopenedPage.ViewTitle );
         }
 
-        private static IEnumerable<Control> Descendants( Control control )
+        internal static IEnumerable<Control> Descendants( Control control )
         {
             return control.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( Descendants( x ) ) );
         }

@@ -67,6 +67,7 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
         public void Change()
         {
             _isChanged = true;
+            UpdateState();
         }
 
         private bool CanExecuteDeleteCommnd()

@@ -6,13 +6,13 @@ using Garvanex.Shell.Properties;
 namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
 {
     /// <summary>
-    /// The rules in a grid whose current row is the table's current row, and the delete button.
+    /// The rules in a grid whose current row is the table's current row, with their values editable, and the delete button.
     /// </summary>
     public class MappingsView : GarvanexXtraView
     {
         private readonly DataGridView _grid = new DataGridView
         {
-            Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
+            Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
             MultiSelect = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
             BackgroundColor = SystemColors.Window
         };
@@ -21,13 +21,14 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
 
         public MappingsView()
         {
-            _grid.Columns.Add( "Type", Resources.MappingsView_Type_Column );
+            _grid.Columns[_grid.Columns.Add( "Type", Resources.MappingsView_Type_Column )].ReadOnly = true;
             _grid.Columns.Add( "Value", Resources.MappingsView_Value_Column );
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             buttons.Controls.Add( _delete );
             Controls.Add( _grid );
             Controls.Add( buttons );
             _grid.SelectionChanged += ( s, e ) => ShowCurrent();
+            _grid.CellValueChanged += ( s, e ) => EditValue( _grid.Rows[e.RowIndex] );
             ViewModelBinding += ( s, e ) =>
             {
                 Table.Items.ListChanged += ( s2, e2 ) => Fill();
@@ -51,6 +52,13 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
             }
             _filling = false;
             ShowCurrent();
+        }
+
+        private void EditValue( DataGridViewRow row )
+        {
+            if ( _filling ) return;
+            ( (MappingsTableItem)row.Tag ).RuleEditor.Value = (string)row.Cells["Value"].FormattedValue;
+            Table.Change();
         }
 
         private void ShowCurrent()

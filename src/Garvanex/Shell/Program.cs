@@ -24,6 +24,7 @@ namespace Garvanex.Shell
             AdminSession session = host.SignIn( ConfigurationManager.AppSettings["ServerAddress"], SystemId.BuiltInAdministratorLogin, string.Empty );
             Globals.CurrentSession = new GarvanexConnection( session );
             ServerModelHelpers.RelationTypes = session.GetRelationTypes();
+            ServerModelHelpers._resourcesPermissions = session.GetResourcesPermissions();
             User user = session.CurrentUser;
             var permissions = user.AdminPermissions.Union( session.GetInheritedPermissions( user.Id ).Keys.OfType<AdminPermissions>() ).ToList();
             Application.Run( new MainForm( permissions, Globals.Features ) );

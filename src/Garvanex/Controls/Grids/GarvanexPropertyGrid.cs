@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -32,7 +33,8 @@ namespace Garvanex.Controls.Grids.CustomPropertyGrid
 
     /// <summary>
     /// A property grid that honours, on its objects and on their expandable parts, [Display] (name and order),
-    /// [EditorControl] and [RequiredFeature] (the property shows only while the licence holds the feature).
+    /// [EditorControl] and [RequiredFeature] (the property shows only while the licence holds the feature). A property
+    /// edited by a picker (a GarvanexIconTextEditButton) shows the linked resource's title and takes no typed text.
     /// </summary>
     public class GarvanexPropertyGrid : PropertyGrid
     {
@@ -104,6 +106,7 @@ namespace Garvanex.Controls.Grids.CustomPropertyGrid
             private readonly PropertyDescriptor _inner;
             private readonly DisplayAttribute _display;
             private readonly Type _editor;
+            private readonly bool _picker;
 
             public Property( PropertyDescriptor inner ) : base( inner )
             {
@@ -113,6 +116,7 @@ namespace Garvanex.Controls.Grids.CustomPropertyGrid
                 if ( control != null && control.IsGenericType && control.GetGenericTypeDefinition() == typeof( CustomRepositoryItem<> ) )
                 {
                     _editor = typeof( ControlEditor<> ).MakeGenericType( control.GetGenericArguments() );
+                    _picker = typeof( GarvanexIconTextEditButton ).IsAssignableFrom( control.GetGenericArguments()[0] );
                 }
             }
 
@@ -144,7 +148,7 @@ namespace Garvanex.Controls.Grids.CustomPropertyGrid
 
             public override TypeConverter Converter
             {
-                get { return _inner.Converter; }
+                get { return _picker ? new LinkedResourceConverter() : _inner.Converter; }
             }
 
             public override object GetEditor( Type editorBaseType )
@@ -175,6 +179,18 @@ namespace Garvanex.Controls.Grids.CustomPropertyGrid
             public override bool ShouldSerializeValue( object component )
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Shows a resource id as the resource's title (none for 0) and converts no text back.
+        /// </summary>
+        private sealed class LinkedResourceConverter : TypeConverter
+        {
+            public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+            {
+                if ( destinationType != typeof( string ) ) return base.ConvertTo( context, culture, value, destinationType );
+                return Equals( value, 0 ) ? string.Empty : Globals.Formatters.ResourceDisplayNameFormatter.Format( null, value, culture );
             }
         }
 
