@@ -32,6 +32,8 @@ namespace Garvanex.Shell.Views.DetailViews
             {
                 if ( _pageList.SelectedItems.Count == 1 ) ShowPage( (PageViewType)_pageList.SelectedItems[0].Tag );
             };
+            ViewModelBinding += ( s, e ) => ObjectViewModel.ActiveViewChanged += ( s2, e2 ) =>
+                _pageList.Items.Cast<ListViewItem>().Single( x => (PageViewType)x.Tag == e2.PageViewType ).Selected = true;
         }
 
         public IDictionary<PageViewType, ViewInfo> ViewInfos { get; private set; }

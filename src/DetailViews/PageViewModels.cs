@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CentralServer;
 using Garvanex.Infrastructure.Bindings;
 
@@ -86,9 +87,15 @@ namespace Garvanex.Shell.Views.DetailViews
         {
         }
 
+        /// <summary>
+        /// Tells the user the page's errors, each after its field's caption in FieldNames, or its property name.
+        /// </summary>
         public void RaiseValidationError()
         {
             UpdateState();
+            if ( Errors.Count == 0 ) return;
+            DialogUtils.ShowError( string.Join( Environment.NewLine, Errors.Select( x =>
+                ( FieldNames != null && FieldNames.ContainsKey( x.Key ) ? FieldNames[x.Key] : x.Key ) + ": " + x.Value ) ) );
         }
 
         public virtual void Initialize()
@@ -123,8 +130,8 @@ namespace Garvanex.Shell.Views.DetailViews
             get { return _isAutoTitle ? GenerateTitle() : _viewTitle; }
             set
             {
-                if ( value == ViewTitle ) return;
-                _isAutoTitle = false;
+                // The generated title written back keeps the title generated; it is stored all the same, for when that ends.
+                _isAutoTitle = _isAutoTitle && value == ViewTitle;
                 SetProperty2( ref _viewTitle, value );
             }
         }

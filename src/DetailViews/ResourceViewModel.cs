@@ -165,9 +165,10 @@ namespace Garvanex.Shell.Views.DetailViews
         {
             if ( !IsValidWithPages || _pages.Values.Any( x => !x.BeforeCreateUpdateRequest() ) )
             {
-                foreach ( IGarvanexPageViewModel page in _pages.Values )
+                foreach ( var page in _pages )
                 {
-                    page.RaiseValidationError();
+                    if ( !page.Value.IsValid ) Activate( page.Key );
+                    page.Value.RaiseValidationError();
                 }
                 return false;
             }
@@ -194,6 +195,16 @@ namespace Garvanex.Shell.Views.DetailViews
                 foreach ( IGarvanexPageViewModel page in _pages.Values ) page.ResetChanges();
             }
             return true;
+        }
+
+        /// <summary>
+        /// Has the dialog show the page.
+        /// </summary>
+        private void Activate( PageViewType pageViewType )
+        {
+            ActiveViewType = pageViewType;
+            EventHandler<PageViewChangedEventArgs> handler = ActiveViewChanged;
+            if ( handler != null ) handler( this, new PageViewChangedEventArgs( pageViewType ) );
         }
 
         public string GetDisplayName()

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using CentralServer;
+using Garvanex.Controls.UserControls;
 using Garvanex.Data;
 using Garvanex.Shell.Data;
 using Garvanex.Shell.Views.DetailViews;
@@ -186,6 +188,32 @@ namespace Garvanex.Shell.Tests
             Assert.Equal( ResourceType.UserGroup, verb.From );
             Assert.Equal( ResourceType.Map, verb.To );
             Assert.Empty( ServerModelHelpers.GetVerbs( ResourceType.Server, ResourceType.Any ) );
+        }
+
+        [Fact]
+        public void NewMailServerKeepsSecurityModeTitleAndPasswordAcrossApply()
+        {
+            Session.Start();
+            var view = new MailServerView();
+            var editor = (ResourceViewModel<MailServer>)view.ObjectViewModel;
+            editor.CreateObject();
+            new ObjectEditorForm( view ).Show();
+            var details = (MailServerDetailView)( (Garvanex.Views.ViewWrapper)view.ShowPage( PageViewType.Details ) ).View;
+            var page = (MailServerDetailViewModel)details.ViewModel;
+            page.Host = "smtp";
+            page.Port = 25;
+            page.Sender = "alerts@example.com";
+            details.Panel.Controls.OfType<ComboBox>().Single().SelectedItem = MailServerSecurityMode.StartTls;
+            Assert.True( editor.ApplyChanges( true ) );
+
+            CheckBox setPassword = details.Panel.Controls.OfType<CheckBox>().Single();
+            Assert.False( setPassword.Checked );
+            setPassword.Checked = true;
+            details.Panel.Controls.OfType<GarvanexTextBox>().Single( x => x.TextEdit.UseSystemPasswordChar ).TextEdit.Text = "secret";
+            Assert.True( editor.ApplyChanges( false ) );
+
+            MailServer stored = Globals.CurrentSession.DataManager.Do( x => x.GetObjects( new ObjectRequestEx( CSObjectTypes.MailServer ) ) ).GetCsObjects<MailServer>().Single();
+            Assert.Equal( new object[] { MailServerSecurityMode.StartTls, "smtp:25", "secret" }, new object[] { stored.SecurityMode, stored.Title, stored.Password } );
         }
     }
 }

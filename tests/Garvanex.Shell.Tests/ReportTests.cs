@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using CentralServer;
 using Garvanex.Controls.UserControls;
+using Garvanex.Shell.Views.DetailViews;
 using Garvanex.Shell.Views.DetailViews.Report;
 using Xunit;
 
@@ -143,6 +145,23 @@ namespace Garvanex.Shell.Tests
 
             Assert.Equal( AggregationKind.Counters, load( ReportPieGroupTypes.ReportPieGroupTypeCountersPerDay ) );
             Assert.Equal( AggregationKind.Day, load( ReportPieGroupTypes.ReportPieGroupTypeDays ) );
+        }
+
+        [Fact]
+        public void PartialTimeEntryStaysAsTyped()
+        {
+            Session.Start();
+            var view = new ReportView();
+            var viewModel = (ReportViewModel)view.ObjectViewModel;
+            viewModel.CreateObject();
+            new ObjectEditorForm( view ).Show();
+            Control[] cells = ( (ReportDetailPageView)view.ShowPage( PageViewType.Details ) ).Panel.Controls[0].Controls.Cast<Control>().ToArray();
+            Control timeFrom = cells[Array.FindIndex( cells, x => x.Text == Properties.Resources.ReportDetailPageView_TimeFrom ) + 1].Controls[0];
+
+            timeFrom.Text = "08";
+            Assert.Equal( "08", timeFrom.Text );
+            timeFrom.Text = "08:30:00";
+            Assert.Equal( new TimeSpan( 8, 30, 0 ), viewModel.TimeFrom );
         }
     }
 }

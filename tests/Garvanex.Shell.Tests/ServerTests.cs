@@ -213,5 +213,22 @@ namespace Garvanex.Shell.Tests
             Assert.InRange( storage.Server.EraserTimeIntervalToTime, 0, 0.9999 );
             Assert.Equal( new TimeSpan( 6, 30, 0 ), storage.RetentionQuota.EraserTimeIntervalToTime.TimeOfDay );
         }
+
+        [Fact]
+        public void RefusedOkNamesTheFieldByItsCaptionOnTheShownPage()
+        {
+            Session.Start();
+            var view = new ServerView();
+            view.ObjectViewModel.LoadObject( ThisServer().Id );
+            new ObjectEditorForm( view ).Show();
+            var audit = (GarvanexXtraView)view.ShowPage( PageViewType.AuditPolicy );
+            ( (AuditPolicyViewModel)audit.ViewModel ).MaxDays = -5;
+            view.ShowPage( PageViewType.Details );
+
+            view.ObjectViewModel.OkCommand.Execute( null );
+
+            Assert.StartsWith( "Maximum number of days: ", Session.Shown.Last() );
+            Assert.Equal( 0, audit.Parent.Controls.GetChildIndex( audit ) );
+        }
     }
 }

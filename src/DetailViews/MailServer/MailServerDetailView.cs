@@ -26,6 +26,8 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
             Add( new Label { Text = Resources.MailServerDetailView_SecurityMode, Dock = DockStyle.Top } );
             Add( securityMode );
             ControlBindings.AddBinding( securityMode, x => x.SelectedItem, viewModel, x => x.SecurityMode );
+            // SelectedItem announces no change that the binding hears.
+            securityMode.SelectedIndexChanged += ( s, e ) => securityMode.DataBindings[0].WriteValue();
             ControlBindings.AddBinding( Field( Resources.MailServerDetailView_Username ).TextEdit, x => x.EditValue, viewModel, x => x.Username );
             var setPassword = new CheckBox { Text = Resources.MailServerDetailView_SetPassword, Dock = DockStyle.Top };
             Add( setPassword );
@@ -38,6 +40,8 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
             ControlBindings.AddBinding( Field( Resources.MailServerDetailView_AggregationCount ).TextEdit, x => x.EditValue, viewModel, x => x.AggregationCount );
             ControlBindings.AddBinding( Field( Resources.MailServerDetailView_AggregationTime ).TextEdit, x => x.EditValue, viewModel, x => x.AggregationTime );
             ControlBindings.Register( new DxPropertyErrorManager( this ) { DataSource = viewModel } );
+            // Load writes the fields without announcing each: the controls read them all again on its state update.
+            viewModel.RaiseEmptyPropertyChanged = true;
         }
 
         private GarvanexTextBox Field( string caption )

@@ -82,9 +82,15 @@ namespace Garvanex.Controls
         {
             string path = Path( sourceMember.Body );
             var binding = new Binding( Path( controlMember.Body ), source, path, true, mode );
+            // While the control writes (Parse to BindingComplete), it is not read back: a partial entry stays as typed.
+            // Mono's constructor drops formattingEnabled, without which no BindingComplete is raised.
+            binding.FormattingEnabled = true;
+            bool writing = false;
+            binding.BindingComplete += ( s, e ) => writing = false;
             // Text that does not convert to the property's type leaves the property as it is.
             binding.Parse += ( s, e ) =>
             {
+                writing = true;
                 if ( e.Value == null || e.DesiredType.IsInstanceOfType( e.Value ) ) return;
                 try
                 {
@@ -106,7 +112,7 @@ namespace Garvanex.Controls
                 if ( notifier == null ) return;
                 PropertyChangedEventHandler changed = ( s, e ) =>
                 {
-                    if ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == name ) binding.ReadValue();
+                    if ( !writing && ( string.IsNullOrEmpty( e.PropertyName ) || e.PropertyName == name ) ) binding.ReadValue();
                 };
                 notifier.PropertyChanged += changed;
                 _unbind.Add( () => notifier.PropertyChanged -= changed );

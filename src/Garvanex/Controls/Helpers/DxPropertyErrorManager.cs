@@ -43,7 +43,9 @@ namespace Garvanex.Controls.Helpers
                 foreach ( Binding binding in control.DataBindings.Cast<Binding>().Where( x => x.DataSource == _source ) )
                 {
                     string member = binding.BindingMemberInfo.BindingMember;
-                    SetError( control, _source.GetError( member.Split( '.' ).First() ) ?? _source.GetError( binding.BindingMemberInfo.BindingField ) ?? string.Empty );
+                    // A title page edits its Title as ViewTitle, and its rule may name either.
+                    SetError( control, _source.GetError( member.Split( '.' ).First() ) ?? _source.GetError( binding.BindingMemberInfo.BindingField ) ??
+                                       _source.GetError( member == "ViewTitle" ? "Title" : null ) ?? string.Empty );
                 }
                 ShowErrors( control );
             }

@@ -12,7 +12,8 @@ namespace Garvanex.Controls.UserControls
     {
         private readonly Label _caption = new Label { AutoSize = true, Dock = DockStyle.Top };
         private readonly Label _description = new Label { AutoSize = true, Dock = DockStyle.Top, ForeColor = SystemColors.GrayText };
-        private readonly TextEdit _textEdit = new TextEdit { Dock = DockStyle.Top };
+        // Narrower than the box: the error icon goes beside it.
+        private readonly TextEdit _textEdit = new TextEdit { Dock = DockStyle.Top, MaximumSize = new Size( 380, 0 ) };
         private readonly RepositoryItemTextEdit _textEditProperties = new RepositoryItemTextEdit();
 
         public GarvanexTextBox()

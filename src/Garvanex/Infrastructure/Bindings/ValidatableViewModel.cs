@@ -24,6 +24,11 @@ namespace Garvanex.Infrastructure.Bindings
             get { return Validate(); }
         }
 
+        /// <summary>
+        /// The errors of the last validation, by property name.
+        /// </summary>
+        protected IDictionary<string, string> Errors => _errors;
+
         public string GetError( string propertyName )
         {
             string error;
