@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -85,18 +84,11 @@ namespace Garvanex.Shell.Tests
         [Fact]
         public void ExportToAMissingFolderShowsItsMessage()
         {
-            var shown = new List<string>();
-            var show = DialogUtils.Show;
-            DialogUtils.Show = ( text, caption, buttons, icon ) => { shown.Add( text ); return DialogResult.OK; };
-            try
-            {
-                new Journal( true ).Export( Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString(), "journal.csv" ) );
-            }
-            finally
-            {
-                DialogUtils.Show = show;
-            }
-            Assert.Single( shown );
+            Session.Shown.Clear();
+
+            new Journal( true ).Export( Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString(), "journal.csv" ) );
+
+            Assert.Single( Session.Shown );
         }
     }
 }
