@@ -84,26 +84,6 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
-        public void MailServerEditorStoresAFilledServerOnlyOnceItsHostIsSet()
-        {
-            Session.Start();
-            var view = new MailServerView();
-            var editor = (ResourceViewModel<MailServer>)view.ObjectViewModel;
-            editor.CreateObject();
-            var page = (MailServerDetailViewModel)( (MailServerDetailView)( (Garvanex.Views.ViewWrapper)view.ShowPage( PageViewType.Details ) ).View ).ViewModel;
-            page.Port = 25;
-            page.Sender = "alerts@example.com";
-
-            Assert.False( editor.ApplyChanges( false ) );
-            page.Host = "smtp.example.com";
-            Assert.True( editor.ApplyChanges( false ) );
-
-            MailServer stored = Globals.CurrentSession.DataManager.Do( x => x.GetObjects( new ObjectRequestEx( CSObjectTypes.MailServer ) ) ).GetCsObjects<MailServer>().Single();
-            Assert.Equal( "smtp.example.com:25", stored.Title );
-            Assert.Equal( "alerts@example.com", stored.Sender );
-        }
-
-        [Fact]
         public void MemberFunctionsFollowRelationTypesAndPredicates()
         {
             ServerModelHelpers.RelationTypes = null;
@@ -165,7 +145,7 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
-        public void NewMailServerKeepsSecurityModeTitleAndPasswordAcrossApply()
+        public void NewMailServerIsStoredOnceItsHostIsSetAndKeepsSecurityModeTitleAndPasswordAcrossApply()
         {
             Session.Start();
             var view = new MailServerView();
@@ -174,10 +154,11 @@ namespace Garvanex.Shell.Tests
             new ObjectEditorForm( view ).Show();
             var details = (MailServerDetailView)( (Garvanex.Views.ViewWrapper)view.ShowPage( PageViewType.Details ) ).View;
             var page = (MailServerDetailViewModel)details.ViewModel;
-            page.Host = "smtp";
             page.Port = 25;
             page.Sender = "alerts@example.com";
             details.Panel.Controls.OfType<ComboBox>().Single().SelectedItem = MailServerSecurityMode.StartTls;
+            Assert.False( editor.ApplyChanges( false ) );
+            page.Host = "smtp.example.com";
             Assert.True( editor.ApplyChanges( true ) );
 
             CheckBox setPassword = details.Panel.Controls.OfType<CheckBox>().Single();
@@ -187,7 +168,8 @@ namespace Garvanex.Shell.Tests
             Assert.True( editor.ApplyChanges( false ) );
 
             MailServer stored = Globals.CurrentSession.DataManager.Do( x => x.GetObjects( new ObjectRequestEx( CSObjectTypes.MailServer ) ) ).GetCsObjects<MailServer>().Single();
-            Assert.Equal( new object[] { MailServerSecurityMode.StartTls, "smtp:25", "secret" }, new object[] { stored.SecurityMode, stored.Title, stored.Password } );
+            Assert.Equal( new object[] { MailServerSecurityMode.StartTls, "smtp.example.com:25", "secret", "alerts@example.com" },
+                          new object[] { stored.SecurityMode, stored.Title, stored.Password, stored.Sender } );
         }
     }
 }

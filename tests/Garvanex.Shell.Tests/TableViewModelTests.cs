@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using Garvanex.Shell.Views.TableViews;
 using Xunit;
 
@@ -101,28 +100,19 @@ namespace Garvanex.Shell.Tests
         [Fact]
         public async Task FailingLoadShowsInnermostMessageAndClearsRowsNullLoadKeepsThem()
         {
-            var shown = new List<string>();
-            var show = DialogUtils.Show;
-            DialogUtils.Show = ( text, caption, buttons, icon ) => { shown.Add( text ); return DialogResult.OK; };
-            try
-            {
-                var rows = new Rows( "a", "b" );
-                await rows.Load();
+            Session.Shown.Clear();
+            var rows = new Rows( "a", "b" );
+            await rows.Load();
 
-                rows.Data = () => null;
-                Assert.False( await rows.Load() );
-                Assert.Equal( 2, rows.Items.Count );
-                Assert.True( rows.IsError );
+            rows.Data = () => null;
+            Assert.False( await rows.Load() );
+            Assert.Equal( 2, rows.Items.Count );
+            Assert.True( rows.IsError );
 
-                rows.Data = () => { throw new InvalidOperationException( "outer", new Exception( "disk gone" ) ); };
-                Assert.False( await rows.Load() );
-                Assert.Equal( new[] { "disk gone" }, shown );
-                Assert.Empty( rows.Items );
-            }
-            finally
-            {
-                DialogUtils.Show = show;
-            }
+            rows.Data = () => { throw new InvalidOperationException( "outer", new Exception( "disk gone" ) ); };
+            Assert.False( await rows.Load() );
+            Assert.Equal( new[] { "disk gone" }, Session.Shown );
+            Assert.Empty( rows.Items );
         }
     }
 }
