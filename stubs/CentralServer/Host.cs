@@ -193,9 +193,20 @@ namespace CentralServer
                     }
                     _objects[copy.Id] = copy;
                     Record(session?.CurrentUser, old == null ? EventType.ObjectCreated : EventType.ObjectChanged, copy);
+                    if (copy is Device && old == null)
+                        AddChannel(session, (Device)copy);
                 }
                 return newIds;
             }
+        }
+
+        /// <summary>Stores the channel that the server finds on a device that was added: titled after it, with one counter.</summary>
+        private void AddChannel(AdminSession session, Device device)
+        {
+            var channel = new DeviceChannel { Id = ++_lastId, Title = device.Title, ServerId = _serverId };
+            channel.Counters.Add(new VcaCounters.Counter { ChannelId = channel.Id, DeviceCounterId = 1, Name = device.Title + ": counter 1" });
+            _objects[channel.Id] = channel;
+            Record(session?.CurrentUser, EventType.ObjectCreated, channel);
         }
 
         private void Delete(int id)

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 using CentralServer;
 using Garvanex.Controls.Helpers;
 using Garvanex.Controls.UserControls;
+using Garvanex.Infrastructure.Utililities;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
 using Garvanex.Views;
@@ -40,7 +42,12 @@ namespace Garvanex.Shell.Views.DetailViews.Shared
             Panel.Controls.Add( _title );
             ViewModelBinding += ( s, e ) =>
             {
-                ControlBindings.AddBinding( _title.TextEdit, x => x.EditValue, (ResourceDetailViewModel)ViewModel, x => x.ViewTitle );
+                var viewModel = (ResourceDetailViewModel)ViewModel;
+                viewModel.FieldNames = new Dictionary<string, string>
+                                       {
+                                           { ReflectionHelpers.GetPropertyName<ResourceDetailViewModel, string>( x => x.ViewTitle ), _title.Caption }
+                                       };
+                ControlBindings.AddBinding( _title.TextEdit, x => x.EditValue, viewModel, x => x.ViewTitle );
                 ControlBindings.Register( new DxPropertyErrorManager( this ) { DataSource = ViewModel } );
             };
         }
