@@ -93,6 +93,20 @@ namespace Garvanex.Shell.Tests
         }
 
         [Fact]
+        public void ARuleAddedInTheEditorIsSavedAsAMappingTableRule()
+        {
+            int id = Session.Start().Add( Profile() );
+            IGarvanexObjectViewModel editor;
+            MappingsViewModel page = Open( id, out editor );
+
+            page.Table.CreateCommand.Execute( null );
+            page.Table.Current.RuleEditor.Value = "A=1";
+            Assert.True( editor.ApplyChanges( false ) );
+
+            Assert.Equal( PosConfigRuleFlags.MappingTable, Open( id, out editor ).Table.Items.Single( x => x.RuleEditor.Value == "A=1" ).RuleEditor.Type );
+        }
+
+        [Fact]
         public void AValueEditedInTheGridIsSaved()
         {
             int id = Session.Start().Add( Profile() );

@@ -44,6 +44,7 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
            
             DeleteCommand = new HardCommand(ExecuteDeleteCommnd, CanExecuteDeleteCommnd)
                 .ApplyTo(this, x => x.DeleteCommand);
+            CreateCommand = new HardCommand(ExecuteCreateCommand).ApplyTo(this, x => x.CreateCommand);
 
             // Lets the base class clear the changed flag, for example after the profile's changes
             // are reset.
@@ -84,6 +85,14 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
             // Items_ListChanged.
             _items.Remove(_current);
 
+            UpdateState();
+        }
+
+        private void ExecuteCreateCommand()
+        {
+            var item = new MappingsTableItem(new PosConfigRule { Type = PosConfigRuleFlags.MappingTable });
+            _items.Add(item);
+            Current = item;
             UpdateState();
         }
 

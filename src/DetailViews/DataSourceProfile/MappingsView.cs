@@ -6,7 +6,7 @@ using Garvanex.Shell.Properties;
 namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
 {
     /// <summary>
-    /// The rules in a grid whose current row is the table's current row, with their values editable, and the delete button.
+    /// The rules in a grid whose current row is the table's current row, with their values editable, and the add and delete buttons.
     /// </summary>
     public class MappingsView : GarvanexXtraView
     {
@@ -16,6 +16,7 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
             MultiSelect = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
             BackgroundColor = SystemColors.Window
         };
+        private readonly Button _create = new Button { Text = Resources.MappingsView_Create_Text };
         private readonly Button _delete = new Button { Text = Resources.MappingsView_Delete_Text };
         private bool _filling;
 
@@ -24,14 +25,18 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
             _grid.Columns[_grid.Columns.Add( "Type", Resources.MappingsView_Type_Column )].ReadOnly = true;
             _grid.Columns.Add( "Value", Resources.MappingsView_Value_Column );
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+            buttons.Controls.Add( _create );
             buttons.Controls.Add( _delete );
             Controls.Add( _grid );
             Controls.Add( buttons );
+            _create.Click += ( s, e ) => _grid.Focus();
             _grid.SelectionChanged += ( s, e ) => ShowCurrent();
             _grid.CellValueChanged += ( s, e ) => EditValue( _grid.Rows[e.RowIndex] );
             ViewModelBinding += ( s, e ) =>
             {
                 Table.Items.ListChanged += ( s2, e2 ) => Fill();
+                Table.CurrentChanged += ( s2, e2 ) => SelectCurrent();
+                ControlBindings.AddCommandBinding( _create, Table.CreateCommand );
                 ControlBindings.AddCommandBinding( _delete, Table.DeleteCommand );
                 Fill();
             };
@@ -59,6 +64,14 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
             if ( _filling ) return;
             ( (MappingsTableItem)row.Tag ).RuleEditor.Value = (string)row.Cells["Value"].FormattedValue;
             Table.Change();
+        }
+
+        private void SelectCurrent()
+        {
+            foreach ( DataGridViewRow row in _grid.Rows )
+            {
+                if ( row.Tag == Table.Current ) _grid.CurrentCell = row.Cells["Value"];
+            }
         }
 
         private void ShowCurrent()

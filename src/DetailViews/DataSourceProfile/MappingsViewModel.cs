@@ -23,6 +23,7 @@ namespace Garvanex.Shell.Views.DetailViews.DataSourceProfile
         {
             Table = new MappingsTableViewModel( this );
             Table.StateChanged += ( s, e ) => UpdateState();
+            RegisterCommand( Table.CreateCommand );
             RegisterCommand( Table.DeleteCommand );
             RegisterGetIsChangedDelegate( () => Table.IsChanged );
             RegisterResetChangesDelegate( Table.ResetChanges );
