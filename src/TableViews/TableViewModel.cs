@@ -618,7 +618,7 @@ namespace Garvanex.Shell.Views.TableViews
         /// </summary>
         private static bool SelectSaveAsCsvFilename( ref string fileName )
         {
-            var saveFileDialog = new SaveFileDialog
+            using var saveFileDialog = new SaveFileDialog
             {
                 Filter = Resources.Csv_Filename_Filter,
                 Title = Resources.Csv_Filename_SaveAs,

@@ -164,7 +164,12 @@ namespace Garvanex.Shell.Tests
             CheckBox setPassword = details.Panel.Controls.OfType<CheckBox>().Single();
             Assert.False( setPassword.Checked );
             setPassword.Checked = true;
-            details.Panel.Controls.OfType<GarvanexTextBox>().Single( x => x.TextEdit.UseSystemPasswordChar ).TextEdit.Text = "secret";
+            GarvanexTextBox[] passwords = details.Panel.Controls.OfType<GarvanexTextBox>().Where( x => x.TextEdit.UseSystemPasswordChar ).ToArray();
+            passwords[0].TextEdit.Text = "secret";
+            passwords[1].TextEdit.Text = "secrat";
+            Assert.False( editor.ApplyChanges( false ) );
+            Assert.NotNull( page.GetError( "Password2" ) );
+            passwords[1].TextEdit.Text = "secret";
             Assert.True( editor.ApplyChanges( false ) );
 
             MailServer stored = Globals.CurrentSession.DataManager.Do( x => x.GetObjects( new ObjectRequestEx( CSObjectTypes.MailServer ) ) ).GetCsObjects<MailServer>().Single();

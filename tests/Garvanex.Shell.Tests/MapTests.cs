@@ -153,8 +153,41 @@ namespace Garvanex.Shell.Tests
             foreach ( var scene in new[] { small, large } )
             {
                 var camera = factory.CreateMapItem( scene, MapItemType.Camera );
-                Assert.Equal( 707.1, Ui<GarvanexGeoCamera.GarvanexGeoCameraUiProperties>( camera ).Radius );
+                var ui = Ui<GarvanexGeoCamera.GarvanexGeoCameraUiProperties>( camera );
+                Assert.Equal( 707.1, ui.Radius );
+                ui.Radius = 0;
+                ui.Radius = 100;
+                Assert.Equal( 100, ui.Radius );
             }
+        }
+
+        [Fact]
+        public void LinkedResourceChosenInTheGrid_AnnouncesTheNewTitle()
+        {
+            int channel = _host.Add( new DeviceChannel { Title = "Gate" } );
+            foreach ( IMapDataFactory factory in new IMapDataFactory[] { _factory, new GarvanexGeoMapDataFactory() } )
+            {
+                foreach ( MapItemType type in System.Enum.GetValues( typeof( MapItemType ) ) )
+                {
+                    var item = factory.CreateMapItem( factory.CreateMapData(), type );
+                    var ui = Ui<IUiProperties>( item );
+                    int updated = 0;
+                    ui.Updated += ( s, e ) => updated++;
+                    ui.GetType().GetProperty( "LinkedResourceId" ).SetValue( ui, channel );
+                    Assert.Equal( new object[] { type, 1, "Gate" }, new object[] { type, updated, item.Title } );
+                }
+            }
+        }
+
+        [Fact]
+        public void GeoMapData_CloneKeepsItsMapRecord()
+        {
+            var map = new GeoMap { Id = 4 };
+            var clone = (GarvanexGeoGeoMapData)new GarvanexGeoGeoMapData( map ) { LockPosition = true }.Clone();
+
+            Assert.Equal( 4, clone.Id );
+            clone.UpdateCsObject( clone );
+            Assert.True( new GarvanexGeoGeoMapData( map ).LockPosition );
         }
 
         /// <summary>

@@ -36,6 +36,10 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
             password.TextEdit.UseSystemPasswordChar = true;
             ControlBindings.AddBinding( password.TextEdit, x => x.EditValue, viewModel, x => x.Password );
             ControlBindings.AddBinding( password.TextEdit, x => x.Enabled, viewModel, x => x.IsSetPassword );
+            GarvanexTextBox password2 = Field( Resources.MailServerDetailView_Password2 );
+            password2.TextEdit.UseSystemPasswordChar = true;
+            ControlBindings.AddBinding( password2.TextEdit, x => x.EditValue, viewModel, x => x.Password2 );
+            ControlBindings.AddBinding( password2.TextEdit, x => x.Enabled, viewModel, x => x.IsSetPassword );
             ControlBindings.AddBinding( Field( Resources.MailServerDetailView_Sender ).TextEdit, x => x.EditValue, viewModel, x => x.Sender );
             ControlBindings.AddBinding( Field( Resources.MailServerDetailView_AggregationCount ).TextEdit, x => x.EditValue, viewModel, x => x.AggregationCount );
             ControlBindings.AddBinding( Field( Resources.MailServerDetailView_AggregationTime ).TextEdit, x => x.EditValue, viewModel, x => x.AggregationTime );

@@ -181,6 +181,7 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
 			// Zero is allowed for both batching values; only negative values fail.
 			base.AddValidationRule<MailServerDetailViewModel, int>((Expression<Func<int>>)(() => this.AggregationCount), () => this, (MailServerDetailViewModel x) => x.AggregationCount >= 0, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_AggregationCountField_Error);
 			base.AddValidationRule<MailServerDetailViewModel, int>((Expression<Func<int>>)(() => this.AggregationTime), () => this, (MailServerDetailViewModel x) => x.AggregationTime >= 0, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_AggregationTimeField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, string>((Expression<Func<string>>)(() => this.Password2), () => this, (MailServerDetailViewModel x) => !x.IsSetPassword || x.Password == x.Password2, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_Password2Field_Error);
 		}
 
 		public bool IsNew { get; private set; }
@@ -210,6 +211,7 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
 			// The stored password is never shown; the field starts empty, and the value is written
 			// back only when IsSetPassword is on.
 			this._password = string.Empty;
+			this._password2 = string.Empty;
 			this._sender = mailServer.Sender;
 			this._aggregationCount = mailServer.AgregationCount;
 			// The object stores the batching time in milliseconds, while the form shows whole

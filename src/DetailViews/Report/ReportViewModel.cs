@@ -76,9 +76,9 @@ namespace Garvanex.Shell.Views.DetailViews.Report
 			MailServerId.AddValidationRule(() => MailServerId.Text, () => this, x => !IsAutomatic || (MailServerId.HasValue && (int)MailServerId.Value != 0), x => string.Format(Resources.GenericValidation_FieldMustContainValue_ErrorFormat));
 
 			// Counter selection is not a tracked property. It counts as changed when the selected
-			// counters, in list order, differ from the saved ones. Order matters because both
-			// lists are built in the same DeviceCounterId/ChannelId order.
-			RegisterGetIsChangedDelegate(() => !_counters.Where(x => x.IsSelected).SequenceEqual(_originalCounters), 0);
+			// counters, put in the saved ones' DeviceCounterId/ChannelId order, differ from them:
+			// saved counters the server no longer lists stand at the end of the list.
+			RegisterGetIsChangedDelegate(() => !_counters.Where(x => x.IsSelected).OrderBy(x => x.DeviceCounterId).ThenBy(x => x.ChannelId).SequenceEqual(_originalCounters), 0);
 			// Any state change rebuilds the grouping choices, because Pie charts add a Counters
 			// option.
 			StateChanged += ReportViewModel_StateChanged;

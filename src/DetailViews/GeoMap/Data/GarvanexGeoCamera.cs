@@ -201,7 +201,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
       public Int32 LinkedResourceId
       {
         get { return Owner.LinkedResourceId; }
-        set { Owner.LinkedResourceId = value; }
+        set { Owner.LinkedResourceId = value; OnUpdated(); }
       }
 
       [Display(Name = "GarvanexUiProperties_IconColor", ResourceType = typeof(Resources), Order = 3),
@@ -289,8 +289,8 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
           if (value > 1000) value = 1000;
 
           // Only the length changes. The direction of the existing vector is kept by normalizing
-          // it and then rescaling.
-          Vector normalized = Owner.RadiusVector;
+          // it and then rescaling; a zero vector has none, so it takes a new camera's diagonal.
+          Vector normalized = Owner.RadiusVector.Length > 0 ? Owner.RadiusVector : new Vector(1, 1);
           normalized.Normalize();
 
           // Inverse of the getter: metres divided by metres-per-unit gives scene units.

@@ -273,7 +273,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
       public Int32 LinkedResourceId
       {
         get { return Owner.LinkedResourceId; }
-        set { Owner.LinkedResourceId = value; }
+        set { Owner.LinkedResourceId = value; OnUpdated(); }
       }
 
       [Display(Name = "GarvanexUiProperties_Title", ResourceType = typeof(Resources), Order = 0),

@@ -52,12 +52,12 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
         }
 
         /// <summary>
-        /// Copy constructor used by Clone; Map is not copied, so a clone has a null Map and an Id
-        /// that cannot be read.
+        /// Copy constructor used by Clone; the Map record is shared, not copied.
         /// </summary>
         public GarvanexGeoGeoMapData(GarvanexGeoGeoMapData other)
             : base(other)
         {
+            Map = other.Map;
         }
 
         #endregion

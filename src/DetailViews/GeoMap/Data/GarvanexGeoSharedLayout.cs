@@ -48,7 +48,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             public int LinkedResourceId
             {
                 get { return Owner.LinkedResourceId; }
-                set { Owner.LinkedResourceId = value; }
+                set { Owner.LinkedResourceId = value; OnUpdated(); }
             }
 
             [System.ComponentModel.DataAnnotations.Display(Name = "GarvanexUiProperties_Icon", ResourceType = typeof(Properties.Resources), Order = 2)]

@@ -204,6 +204,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 				set
 				{
 					this.Owner.LinkedResourceId = value;
+					this.OnUpdated();
 				}
 			}
 

@@ -223,6 +223,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 				set
 				{
 					((GarvanexCamera)base.Owner).LinkedResourceId = value;
+					base.OnUpdated();
 				}
 			}
 

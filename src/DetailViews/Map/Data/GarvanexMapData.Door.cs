@@ -183,7 +183,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
          [EditorControl( typeof( CustomRepositoryItem<DoorEditor> ), true )]
          public int LinkedResourceId {
             get { return Owner.LinkedResourceId; }
-            set { Owner.LinkedResourceId = value; }
+            set { Owner.LinkedResourceId = value; OnUpdated(); }
          }
 
          [Category( "Appearance" )]

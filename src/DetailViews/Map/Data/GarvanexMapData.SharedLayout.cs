@@ -163,7 +163,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
          [Display( Name = "GarvanexSharedLayoutUiProperties_LinkedResource", ResourceType = typeof( Resources ), Order = 1 )]
          public int LinkedResourceId {
             get { return Owner.LinkedResourceId; }
-            set { Owner.LinkedResourceId = value; }
+            set { Owner.LinkedResourceId = value; OnUpdated(); }
          }
 
          [Category( "Appearance" )]

@@ -255,6 +255,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
         {
           // Goes through the owner's setter so the title is refreshed as well.
           Owner.LinkedResourceId = value;
+          OnUpdated();
         }
       }
     }

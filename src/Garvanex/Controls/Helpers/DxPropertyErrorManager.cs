@@ -40,12 +40,15 @@ namespace Garvanex.Controls.Helpers
         {
             foreach ( Control control in parent.Controls )
             {
+                // A control bound more than once (its value and Enabled) shows the first error among its bindings.
+                string error = null;
                 foreach ( Binding binding in control.DataBindings.Cast<Binding>().Where( x => x.DataSource == _source ) )
                 {
                     string member = binding.BindingMemberInfo.BindingMember;
                     // A title page edits its Title as ViewTitle, and its rule may name either.
-                    SetError( control, _source.GetError( member.Split( '.' ).First() ) ?? _source.GetError( binding.BindingMemberInfo.BindingField ) ??
-                                       _source.GetError( member == "ViewTitle" ? "Title" : null ) ?? string.Empty );
+                    error = error ?? _source.GetError( member.Split( '.' ).First() ) ?? _source.GetError( binding.BindingMemberInfo.BindingField ) ??
+                                     _source.GetError( member == "ViewTitle" ? "Title" : null );
+                    SetError( control, error ?? string.Empty );
                 }
                 ShowErrors( control );
             }
