@@ -4,7 +4,7 @@ namespace Garvanex.Shell.Views
 	using Garvanex.D2D.Maps.GeoMap;
 
 	// A type named Helpers here is what `Helpers.X` inside Garvanex.Shell.Views.* binds to,
-	// ahead of the namespace Garvanex.Shell.Helpers (see design.md).
+	// ahead of the namespace Garvanex.Shell.Helpers.
 	public static partial class Helpers
 	{
 		public static GeoCoordinate PointToGeoCoordinate(this Point point, Rect bounds)
