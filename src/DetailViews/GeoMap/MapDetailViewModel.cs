@@ -30,10 +30,9 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap
 
 			var changeOrganizationCommand = new HardCommand(
 				this.ExecuteChangeOrganizationCommand, this.CanExecuteChangeOrganizationCommand);
-			ICommand icommand = changeOrganizationCommand;
 			this.ChangeOrganizationCommand = changeOrganizationCommand;
 
-			this.RegisterCommand(icommand);
+			this.RegisterCommand(changeOrganizationCommand);
 		}
 
 		public ICommand ChangeOrganizationCommand { get; private set; }

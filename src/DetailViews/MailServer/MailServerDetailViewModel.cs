@@ -1,5 +1,4 @@
 using System;
-using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using CentralServer;
 using Garvanex.Infrastructure.Annotations;
@@ -171,17 +170,17 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
 
 		public MailServerDetailViewModel()
 		{
-			base.AddValidationRule<MailServerDetailViewModel, string>((Expression<Func<string>>)(() => this.Title), () => this, (MailServerDetailViewModel x) => !string.IsNullOrWhiteSpace(x.Title), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_TitleField_Error);
-			base.AddValidationRule<MailServerDetailViewModel, string>((Expression<Func<string>>)(() => this.Host), () => this, (MailServerDetailViewModel x) => !string.IsNullOrWhiteSpace(x.Host), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_HostField_Error);
-			base.AddValidationRule<MailServerDetailViewModel, int>((Expression<Func<int>>)(() => this.Port), () => this, (MailServerDetailViewModel x) => ValidationHelpers.IsValidPort(x.Port), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_PortField_Error);
-			base.AddValidationRule<MailServerDetailViewModel, string>((Expression<Func<string>>)(() => this.Sender), () => this, (MailServerDetailViewModel x) => !string.IsNullOrWhiteSpace(x.Sender), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_SenderField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, string>(() => this.Title, () => this, (MailServerDetailViewModel x) => !string.IsNullOrWhiteSpace(x.Title), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_TitleField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, string>(() => this.Host, () => this, (MailServerDetailViewModel x) => !string.IsNullOrWhiteSpace(x.Host), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_HostField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, int>(() => this.Port, () => this, (MailServerDetailViewModel x) => ValidationHelpers.IsValidPort(x.Port), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_PortField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, string>(() => this.Sender, () => this, (MailServerDetailViewModel x) => !string.IsNullOrWhiteSpace(x.Sender), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_SenderField_Error);
 			// Sender has two rules: the empty check comes first, then the address must include a
 			// domain.
-			base.AddValidationRule<MailServerDetailViewModel, string>((Expression<Func<string>>)(() => this.Sender), () => this, (MailServerDetailViewModel x) => ValidationHelpers.IsValidEmailRequireDomain(x.Sender), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_SenderField_Invalid_Error);
+			base.AddValidationRule<MailServerDetailViewModel, string>(() => this.Sender, () => this, (MailServerDetailViewModel x) => ValidationHelpers.IsValidEmailRequireDomain(x.Sender), (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_SenderField_Invalid_Error);
 			// Zero is allowed for both batching values; only negative values fail.
-			base.AddValidationRule<MailServerDetailViewModel, int>((Expression<Func<int>>)(() => this.AggregationCount), () => this, (MailServerDetailViewModel x) => x.AggregationCount >= 0, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_AggregationCountField_Error);
-			base.AddValidationRule<MailServerDetailViewModel, int>((Expression<Func<int>>)(() => this.AggregationTime), () => this, (MailServerDetailViewModel x) => x.AggregationTime >= 0, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_AggregationTimeField_Error);
-			base.AddValidationRule<MailServerDetailViewModel, string>((Expression<Func<string>>)(() => this.Password2), () => this, (MailServerDetailViewModel x) => !x.IsSetPassword || x.Password == x.Password2, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_Password2Field_Error);
+			base.AddValidationRule<MailServerDetailViewModel, int>(() => this.AggregationCount, () => this, (MailServerDetailViewModel x) => x.AggregationCount >= 0, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_AggregationCountField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, int>(() => this.AggregationTime, () => this, (MailServerDetailViewModel x) => x.AggregationTime >= 0, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_AggregationTimeField_Error);
+			base.AddValidationRule<MailServerDetailViewModel, string>(() => this.Password2, () => this, (MailServerDetailViewModel x) => !x.IsSetPassword || x.Password == x.Password2, (MailServerDetailViewModel x) => Resources.MailServerDetailViewModel_Password2Field_Error);
 		}
 
 		public bool IsNew { get; private set; }
@@ -199,14 +198,12 @@ namespace Garvanex.Shell.Views.DetailViews.MailServer
 
 		public void Load(ICSObject resource, ObjectResult response)
 		{
-			MailServerSecurityMode securityMode;
 			this._resource = resource;
 			CentralServer.MailServer mailServer = (CentralServer.MailServer)this._resource;
 			this.IsNew = mailServer.Id < 0;
 			this._host = mailServer.Host;
 			this._port = mailServer.Port;
-			securityMode = mailServer.SecurityMode;
-			this._securityMode = securityMode;
+			this._securityMode = mailServer.SecurityMode;
 			this._username = mailServer.Username;
 			// The stored password is never shown; the field starts empty, and the value is written
 			// back only when IsSetPassword is on.

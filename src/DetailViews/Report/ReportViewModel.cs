@@ -65,9 +65,8 @@ namespace Garvanex.Shell.Views.DetailViews.Report
 			// below.
 			ValidatableViewModel.AssignSubmodel(this, x => x.MailServerId, new ResourceIdImageTextProperty());
 			var selectServerIdCommand = new HardCommand(ExecuteSelectServerIdCommand, CanExecuteSelectServerIdCommand);
-			var selectServerIdICommand = (ICommand) selectServerIdCommand;
 			SelectServerIdCommand = selectServerIdCommand;
-			RegisterCommand(selectServerIdICommand);
+			RegisterCommand(selectServerIdCommand);
 
 			AddValidationRule(() => Title, () => this, x => !string.IsNullOrWhiteSpace(x.Title), x => string.Format(Resources.GenericValidation_FieldCannotBeEmptyOrSpaces_ErrorFormat));
 			// An address is only required when the report is sent automatically.
@@ -195,19 +194,19 @@ namespace Garvanex.Shell.Views.DetailViews.Report
 			IsAutomatic = _resource.Auto;
 
 			CentralServer.CounterReportConfig config = ParameterHelper.DecodeAsCounterReportConfig(_resource);
-			ChartType = (config).ChartType;
-			ValueType = (config).ValueType;
-			TimeFrom = (config).FilterFromTime;
-			TimeTo = (config).FilterToTime;
-			WeekDays = WeekDayEditor.ToWeekDays((config).FilterWeekDays);
-			AggregationKind = GetAggregationKind((config).GroupingInterval, (config).PieGroupType);
-			SumCounters = (config).SumCounters;
+			ChartType = config.ChartType;
+			ValueType = config.ValueType;
+			TimeFrom = config.FilterFromTime;
+			TimeTo = config.FilterToTime;
+			WeekDays = WeekDayEditor.ToWeekDays(config.FilterWeekDays);
+			AggregationKind = GetAggregationKind(config.GroupingInterval, config.PieGroupType);
+			SumCounters = config.SumCounters;
 
 			// Ids come from one running sequence shared by both lists, so each row's Id is unique.
 			// Ids play no part in equality.
 			var id = 0;
 			_originalCounters.Clear();
-			foreach (CounterReportConfig.Counter counter in (config).Counters.OrderBy(x => x.DeviceCounterId).ThenBy(x => x.ChannelId))
+			foreach (CounterReportConfig.Counter counter in config.Counters.OrderBy(x => x.DeviceCounterId).ThenBy(x => x.ChannelId))
 			{
 				_originalCounters.Add(new Counter
 				{
