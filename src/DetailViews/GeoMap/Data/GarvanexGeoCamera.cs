@@ -15,6 +15,7 @@ using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Ui;
 using Garvanex.Infrastructure.Utililities;
 using Garvanex.Shell.Data;
+using Garvanex.Shell.EntityImage;
 using Garvanex.Shell.Properties;
 using DevExpress.XtraEditors.Repository;
 using SharpDX;
@@ -93,9 +94,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
       // Blank UI data keeps the defaults and still counts as success.
       if (String.IsNullOrWhiteSpace(mapItem.UIData)) return true;
 
-      Boolean? result = SetUiData(data, mapItem.UIData);
-      // A null result from SetUiData is treated the same as success.
-      if (result != null && result == false)
+      if (!SetUiData(data, mapItem.UIData))
         return false;
 
       return true;
@@ -235,18 +234,18 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
       {
         get
         {
-          // If the icon is unset or not in the bitmap cache, "_9" is reported so the editor always
-          // has a selectable icon.
+          // If the icon is unset or not in the bitmap cache, the built-in camera icon is reported so
+          // the editor always has a selectable icon.
           if (!String.IsNullOrWhiteSpace(Owner.IconId) && UiGlobals.BitmapCache.ContainsKey(Owner.IconId))
             return Owner.IconId;
 
-          return "_9";
+          return "_" + Icon.Camera;
         }
         set
         {
-          // "_9" is only the fallback display value. Picking it stores null, so the owner keeps no
-          // explicit icon.
-          if (value == "_9")
+          // The built-in camera icon is only the fallback display value. Picking it stores null, so
+          // the owner keeps no explicit icon.
+          if (value == "_" + Icon.Camera)
             value = null;
 
           Owner.IconId = value;
@@ -371,13 +370,11 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
         {
           // Coordinates are converted against the scene bounds, so SceneData must be set before
           // this panel is read or edited.
-          GeoCoordinate result = Helpers.PointToGeoCoordinate(Owner.Location, Owner.SceneData.Bounds);
-          return result;
+          return Helpers.PointToGeoCoordinate(Owner.Location, Owner.SceneData.Bounds);
         }
         set
         {
-          System.Windows.Point point = Helpers.GeoCoordinateToPoint(value, Owner.SceneData.Bounds);
-          Owner.Location = point;
+          Owner.Location = Helpers.GeoCoordinateToPoint(value, Owner.SceneData.Bounds);
         }
       }
 

@@ -67,12 +67,11 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 
       UpdateTitle();
 
-      // Blank UI data keeps the defaults and counts as success. Only an explicit false from
-      // SetUiData fails.
+      // Blank UI data keeps the defaults and counts as success. Only a false from SetUiData
+      // fails.
       if (String.IsNullOrWhiteSpace(mapItem.UIData)) return true;
       
-      Boolean? result = SetUiData(data, mapItem.UIData);
-      if (result != null && result == false)
+      if (!SetUiData(data, mapItem.UIData))
         return false;
 
       return true;
@@ -255,13 +254,11 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
         get
         {
           // SceneData must be set, because the conversion uses the scene bounds.
-          GeoCoordinate result = Helpers.PointToGeoCoordinate(Owner.Location, Owner.SceneData.Bounds);
-          return result;
+          return Helpers.PointToGeoCoordinate(Owner.Location, Owner.SceneData.Bounds);
         }
         set
         {
-          System.Windows.Point point = Helpers.GeoCoordinateToPoint(value, Owner.SceneData.Bounds);
-          Owner.Location = point;
+          Owner.Location = Helpers.GeoCoordinateToPoint(value, Owner.SceneData.Bounds);
         }
       }
 

@@ -122,13 +122,12 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
                                        LockPosition = LockPosition,
                                    };
 
-            var uiData = geoMapUiData.SerializeXml();
-            Map.UIData = uiData;
+            Map.UIData = geoMapUiData.SerializeXml();
         }
 
         #endregion
 
-        #region IGarvanexGeoMapObject Membrum
+        #region IGarvanexGeoMapObject Members
 
         bool IGarvanexGeoMapObject.Initialize(Garvanex.D2D.Maps.GeoMap.GeoMapData data, CentralServer.MapItem mapItem)
         {
@@ -137,7 +136,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 
         #endregion
 
-        #region IUiPropertiesProvider Membrum
+        #region IUiPropertiesProvider Members
 
         IUiProperties IUiPropertiesProvider.GetUiProperties(object context)
         {
@@ -148,7 +147,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 
         #endregion
 
-        #region ICloneable Membrum
+        #region ICloneable Members
 
         public override object Clone()
         {
@@ -166,15 +165,15 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             foreach (var csMapItem in mapitems)
             {
                 var type = (MapItemType)csMapItem.Type;
-                var rubberBandItem = factory.CreateMapItem(geoMapData, type);
+                var mapItem = factory.CreateMapItem(geoMapData, type);
 
-                if (rubberBandItem != null)
+                if (mapItem != null)
                 {
                     // Every item the factory returns must implement IGarvanexGeoMapObject; the
                     // cast throws otherwise.
-                    var garvanexMapItem = (IGarvanexGeoMapObject)rubberBandItem;
+                    var garvanexMapItem = (IGarvanexGeoMapObject)mapItem;
                     garvanexMapItem.Initialize(geoMapData, csMapItem);
-                    geoMapData.Items.Add(rubberBandItem);
+                    geoMapData.Items.Add(mapItem);
                 }
             }
 

@@ -126,15 +126,13 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
                 // so the grid shows a geographic coordinate.
                 get
                 {
-                    var tempCoordinate = Owner.Location.PointToGeoCoordinate(Owner.SceneData.Bounds);
-                    return tempCoordinate;
+                    return Owner.Location.PointToGeoCoordinate(Owner.SceneData.Bounds);
                 }
                 set
                 {
                     // The reverse conversion uses the current scene bounds, so the stored point is
                     // only meaningful for those bounds.
-                    var tempPoint = value.GeoCoordinateToPoint(Owner.SceneData.Bounds);
-                    Owner.Location = tempPoint;
+                    Owner.Location = value.GeoCoordinateToPoint(Owner.SceneData.Bounds);
                 }
             }
         }
@@ -234,7 +232,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             // A LinkedResourceId of 0 means no linked resource, so the numbered default title is
             // shown; otherwise the resource's display name is shown.
             Title = MapItem.LinkedResourceId != 0
-                ? MapItem.LinkedResourceId.FormatWith((Globals.Formatters).ResourceDisplayNameFormatter)
+                ? MapItem.LinkedResourceId.FormatWith(Globals.Formatters.ResourceDisplayNameFormatter)
                 : DefaultTitle;
         }
 

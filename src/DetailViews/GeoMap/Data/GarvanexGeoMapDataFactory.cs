@@ -18,8 +18,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             // New maps get a fresh id from the session so records do not collide.
             var geoMap = new CentralServer.GeoMap { Id = Globals.CurrentSession.ObjectFactory.GetNextId() };
 
-            var geoMapData = new GarvanexGeoGeoMapData(geoMap);
-            return geoMapData;
+            return new GarvanexGeoGeoMapData(geoMap);
         }
         /// <summary>
         /// Supported types are camera, map link, user button, shared layout and door; any other
@@ -64,14 +63,12 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
         /// </summary>
         protected virtual CentralServer.MapItem CreateMapItem(MapItemType mapItemType, int resourceId)
         {
-            var item = new CentralServer.MapItem
+            return new CentralServer.MapItem
             {
                 Id = Globals.CurrentSession.ObjectFactory.GetNextId(),
                 Type = (int)mapItemType,
                 ResourceId = resourceId
             };
-
-            return item;
         }
 
         private Door CreateDoor(GeoMapData geoMapData)
@@ -90,12 +87,12 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             if (!(geoMapData is GarvanexGeoGeoMapData)) throw new Exception("Unexpected type");
             var mapItem = CreateMapItem(MapItemType.MapLink, ((GarvanexGeoGeoMapData)geoMapData).Id);
 
-            var rl = new GarvanexGeoGeoMapLink { SceneData = geoMapData };
-            rl.Initialize(geoMapData, mapItem);
+            var mapLink = new GarvanexGeoGeoMapLink { SceneData = geoMapData };
+            mapLink.Initialize(geoMapData, mapItem);
             // This replaces the DefaultTitle set during Initialize; the Title computed there is
             // not recomputed here.
-            rl.DefaultTitle = string.Format(Properties.Resources.GarvanexMapFactory_MapLink_DefaultTitle_Format, geoMapData.GetAllItems().OfType<MapLink>().Count() + 1);
-            return rl;
+            mapLink.DefaultTitle = string.Format(Properties.Resources.GarvanexMapFactory_MapLink_DefaultTitle_Format, geoMapData.GetAllItems().OfType<MapLink>().Count() + 1);
+            return mapLink;
         }
 
         private SharedLayout CreateSharedLayout(GeoMapData geoMapData)
@@ -103,12 +100,12 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             if (!(geoMapData is GarvanexGeoGeoMapData)) throw new Exception("Unexpected type");
             var mapItem = CreateMapItem(MapItemType.SharedLayout, ((GarvanexGeoGeoMapData)geoMapData).Id);
 
-            var rl = new GarvanexGeoSharedLayout { SceneData = geoMapData };
-            rl.Initialize(geoMapData, mapItem);
+            var sharedLayout = new GarvanexGeoSharedLayout { SceneData = geoMapData };
+            sharedLayout.Initialize(geoMapData, mapItem);
             // This replaces the DefaultTitle set during Initialize; the Title computed there is
             // not recomputed here.
-            rl.DefaultTitle = string.Format(Properties.Resources.GarvanexMapFactory_SharedLayout_DefaultTitle_Format, geoMapData.GetAllItems().OfType<SharedLayout>().Count() + 1);
-            return rl;
+            sharedLayout.DefaultTitle = string.Format(Properties.Resources.GarvanexMapFactory_SharedLayout_DefaultTitle_Format, geoMapData.GetAllItems().OfType<SharedLayout>().Count() + 1);
+            return sharedLayout;
         }
 
         private UserButton CreateUserButton(GeoMapData geoMapData)

@@ -121,13 +121,11 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
                 {
                     // Converts the scene location to a geographic coordinate using the scene
                     // bounds.
-                    var tempCoordinate = Owner.Location.PointToGeoCoordinate(Owner.SceneData.Bounds);
-                    return tempCoordinate;
+                    return Owner.Location.PointToGeoCoordinate(Owner.SceneData.Bounds);
                 }
                 set
                 {
-                    var tempPoint = value.GeoCoordinateToPoint(Owner.SceneData.Bounds);
-                    Owner.Location = tempPoint;
+                    Owner.Location = value.GeoCoordinateToPoint(Owner.SceneData.Bounds);
                 }
             }
         }
@@ -217,7 +215,7 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
             // A LinkedResourceId of 0 means nothing is linked, so the numbered default title is
             // used.
             Title = MapItem.LinkedResourceId != 0
-                ? MapItem.LinkedResourceId.FormatWith((Globals.Formatters).ResourceDisplayNameFormatter)
+                ? MapItem.LinkedResourceId.FormatWith(Globals.Formatters.ResourceDisplayNameFormatter)
                 : DefaultTitle;
         }
 

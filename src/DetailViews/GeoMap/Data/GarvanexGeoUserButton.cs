@@ -130,13 +130,11 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 				{
 					// Position is stored as a scene point and converted through the scene bounds,
 					// so the coordinate shown changes if the bounds change.
-					var point = this.Owner.Location.PointToGeoCoordinate(this.Owner.SceneData.Bounds);
-					return point;
+					return this.Owner.Location.PointToGeoCoordinate(this.Owner.SceneData.Bounds);
 				}
 				set
 				{
-					var pnt = value.GeoCoordinateToPoint(this.Owner.SceneData.Bounds);
-					this.Owner.Location = pnt;
+					this.Owner.Location = value.GeoCoordinateToPoint(this.Owner.SceneData.Bounds);
 				}
 			}
 
@@ -169,8 +167,8 @@ namespace Garvanex.Shell.Views.DetailViews.GeoMap.Data
 				{
 					// A blank id, or one missing from the bitmap cache, is shown as the fallback
 					// icon id so the editor always has an icon to display.
-					if (!string.IsNullOrWhiteSpace(this.Owner.IconId) == false ||
-						UiGlobals.BitmapCache.ContainsKey(this.Owner.IconId) == false)
+					if (string.IsNullOrWhiteSpace(this.Owner.IconId) ||
+						!UiGlobals.BitmapCache.ContainsKey(this.Owner.IconId))
 					{
 						return "_" + 61;
 					}

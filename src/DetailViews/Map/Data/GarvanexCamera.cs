@@ -125,7 +125,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					return ((GarvanexCamera)base.Owner).Angle;
+					return base.Owner.Angle;
 				}
 			}
 
@@ -137,17 +137,14 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					SharpDX.Color? iconColor = ((MapIconItem)base.Owner).IconColor;
+					SharpDX.Color? iconColor = base.Owner.IconColor;
 					// A missing colour is shown as Color.Empty, and Color.Empty set by the grid
 					// clears the colour again.
-					return (iconColor.HasValue ? HelpersD2D.ToColor(((MapIconItem)base.Owner).IconColor.Value) : Color.Empty);
+					return (iconColor.HasValue ? HelpersD2D.ToColor(base.Owner.IconColor.Value) : Color.Empty);
 				}
 				set
 				{
-					SharpDX.Color? nullable;
-					GarvanexCamera owner = base.Owner;
-					nullable = (value.IsEmpty ? null : new SharpDX.Color?(HelpersD2D.ToColor(value)));
-					owner.IconColor = nullable;
+					base.Owner.IconColor = (value.IsEmpty ? null : new SharpDX.Color?(HelpersD2D.ToColor(value)));
 					base.OnUpdated();
 				}
 			}
@@ -162,7 +159,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 				{
 					// An icon id that is blank or not in the bitmap cache falls back to the
 					// built-in camera key, so the grid always shows a usable icon.
-					return (string.IsNullOrWhiteSpace(((MapIconItem)base.Owner).IconId) || !Garvanex.Controls.UiGlobals.BitmapCache.ContainsKey(((MapIconItem)base.Owner).IconId) ? string.Concat("_", Icon.Camera) : ((MapIconItem)base.Owner).IconId);
+					return (string.IsNullOrWhiteSpace(base.Owner.IconId) || !Garvanex.Controls.UiGlobals.BitmapCache.ContainsKey(base.Owner.IconId) ? string.Concat("_", Icon.Camera) : base.Owner.IconId);
 				}
 				set
 				{
@@ -172,7 +169,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 					{
 						value = null;
 					}
-					((MapIconItem)base.Owner).IconId = value;
+					base.Owner.IconId = value;
 					base.OnUpdated();
 				}
 			}
@@ -185,12 +182,12 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					return ((GarvanexCamera)base.Owner).IsIconRotatable;
+					return base.Owner.IsIconRotatable;
 				}
 				// This setter, like the other check-box setters here, does not call OnUpdated.
 				set
 				{
-					((GarvanexCamera)base.Owner).IsIconRotatable = value;
+					base.Owner.IsIconRotatable = value;
 				}
 			}
 
@@ -202,11 +199,11 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					return ((GarvanexCamera)base.Owner).IsSectorVisible;
+					return base.Owner.IsSectorVisible;
 				}
 				set
 				{
-					((GarvanexCamera)base.Owner).IsSectorVisible = value;
+					base.Owner.IsSectorVisible = value;
 				}
 			}
 
@@ -218,11 +215,11 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					return ((GarvanexCamera)base.Owner).LinkedResourceId;
+					return base.Owner.LinkedResourceId;
 				}
 				set
 				{
-					((GarvanexCamera)base.Owner).LinkedResourceId = value;
+					base.Owner.LinkedResourceId = value;
 					base.OnUpdated();
 				}
 			}
@@ -235,7 +232,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 				get
 				{
 					// The radius is the length of the radius vector and can only be read here.
-					return ((GarvanexCamera)base.Owner).RadiusVector.Length;
+					return base.Owner.RadiusVector.Length;
 				}
 			}
 
@@ -246,7 +243,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					return ((Garvanex.D2D.Maps.MapItem)base.Owner).Title;
+					return base.Owner.Title;
 				}
 			}
 
@@ -258,15 +255,12 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					SharpDX.Color? titleColor = ((Garvanex.D2D.Maps.MapItem)base.Owner).TitleColor;
-					return (titleColor.HasValue ? HelpersD2D.ToColor(((Garvanex.D2D.Maps.MapItem)base.Owner).TitleColor.Value) : Color.Empty);
+					SharpDX.Color? titleColor = base.Owner.TitleColor;
+					return (titleColor.HasValue ? HelpersD2D.ToColor(base.Owner.TitleColor.Value) : Color.Empty);
 				}
 				set
 				{
-					SharpDX.Color? nullable;
-					GarvanexCamera owner = base.Owner;
-					nullable = (value.IsEmpty ? null : new SharpDX.Color?(HelpersD2D.ToColor(value)));
-					owner.TitleColor = nullable;
+					base.Owner.TitleColor = (value.IsEmpty ? null : new SharpDX.Color?(HelpersD2D.ToColor(value)));
 					base.OnUpdated();
 				}
 			}
@@ -278,7 +272,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 			{
 				get
 				{
-					return ((GarvanexCamera)base.Owner).ViewAngle;
+					return base.Owner.ViewAngle;
 				}
 			}
 

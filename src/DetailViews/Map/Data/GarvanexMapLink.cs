@@ -16,6 +16,7 @@ using Garvanex.Infrastructure.Annotations;
 using Garvanex.Infrastructure.Utililities;
 using Garvanex.Shell.Helpers;
 using Garvanex.Shell.Properties;
+using Garvanex.Shell.Types;
 
 using SharpDX;
 
@@ -108,8 +109,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
     /// </summary>
     public void UpdateCSObjectUiData(ImageMapData scene)
     {
-      var uiData = GetUiData(scene);
-       MapItem.UIData = uiData;
+      MapItem.UIData = GetUiData(scene);
     }
 
 
@@ -166,17 +166,16 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
       {
         get
         {
-          // An id that is blank or missing from the bitmap cache is shown as the fallback icon
-          // "_16".
+          // An id that is blank or missing from the bitmap cache is shown as the fallback icon.
           return string.IsNullOrWhiteSpace(Owner.IconId) ||
             !UiGlobals.BitmapCache.ContainsKey(Owner.IconId) ?
-            "_" + 16 : Owner.IconId;
+            "_" + (int)OIcon.Links_Default : Owner.IconId;
         }
         set
         {
           // Choosing the fallback icon stores null, so the owner keeps no explicit icon rather
           // than the placeholder id.
-          if (value == "_" + 16)
+          if (value == "_" + (int)OIcon.Links_Default)
             value = null;
 
           Owner.IconId = value;

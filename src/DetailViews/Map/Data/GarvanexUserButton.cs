@@ -115,9 +115,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 
     public override object Clone()
     {
-      var newLink = new GarvanexUserButton(this); 
-
-      return newLink;
+      return new GarvanexUserButton(this);
     }
 
     #endregion
