@@ -467,8 +467,7 @@ namespace Garvanex.Shell.Views.TableViews
             foreach ( TableFilter<T> filter in Filters )
             {
                 int count = Items.Count( x => x.IsVisible && filter.GetIsItemCounted( x ) );
-                string text = filter.ComposeText( count );
-                filter.Text = text;
+                filter.Text = filter.ComposeText( count );
                 filter.IsEnabled = count > 0;
             }
         }
