@@ -367,7 +367,7 @@ namespace Garvanex.Shell.Data
             return CsObjectInfosByCsObjectType[resourceType.ToCSObjectTypes()].IsGroup;
         }
 
-        public static Func<IResource, bool> GetMemberFunction(CSObjectTypes resourceType)
+        public static Func<IResource, bool> GetMemberFunction(CSObjectTypes csObjectType)
         {
             // A null result means "no member rule" and is returned both before RelationTypes is
             // set and for types that are never a parent. Callers must check for null before
@@ -377,15 +377,15 @@ namespace Garvanex.Shell.Data
 
             // Parent is compared through an int cast, so this relies on the relation's enum and
             // CSObjectTypes having equal numeric values for the same kind of object.
-            var childResourceTypes = RelationTypes.Where(x => (int)x.Parent == (int)resourceType).Select(x => x.Child).ToList();
+            var childResourceTypes = RelationTypes.Where(x => (int)x.Parent == (int)csObjectType).Select(x => x.Child).ToList();
             if (!childResourceTypes.Any())
             {
                 return null;
             }
 
-            // Throws KeyNotFoundException if resourceType has no entry in CsObjectInfos, even when
+            // Throws KeyNotFoundException if csObjectType has no entry in CsObjectInfos, even when
             // RelationTypes names it as a parent.
-            var predicate = CsObjectInfosByCsObjectType[resourceType].MemberPredicate;
+            var predicate = CsObjectInfosByCsObjectType[csObjectType].MemberPredicate;
 
             if (predicate == null)
             {
