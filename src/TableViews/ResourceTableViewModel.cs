@@ -48,8 +48,7 @@ namespace Garvanex.Shell.Views.TableViews
             foreach ( ServerModelHelpers.CsObjectUiInfo info in types.Select( ServerModelHelpers.GetCsObjectInfo )
                                                                      .Where( x => x.IsNewAllowed && x.DefaultViewType != null ) )
             {
-                ServerModelHelpers.CsObjectUiInfo kind = info;
-                Actions.Add( new UserAction( () => Edit( kind.DefaultViewType, null ) ) { Text = kind.NewItemCommandTitle, ActionType = UserActionType.New } );
+                Actions.Add( new UserAction( () => Edit( info.DefaultViewType, null ) ) { Text = info.NewItemCommandTitle, ActionType = UserActionType.New } );
             }
             Searching += ( s, e ) =>
             {

@@ -93,13 +93,12 @@ namespace Garvanex.Shell.Views.TableViews
         {
             foreach ( UserAction action in actions )
             {
-                UserAction a = action;
-                var button = new ToolStripButton( a.Text ) { Enabled = a.CanExecute( null ) };
-                button.Click += ( s, e ) => a.Execute( null );
-                a.CanExecuteChanged += ( s, e ) =>
+                var button = new ToolStripButton( action.Text ) { Enabled = action.CanExecute( null ) };
+                button.Click += ( s, e ) => action.Execute( null );
+                action.CanExecuteChanged += ( s, e ) =>
                 {
-                    button.Text = a.Text;
-                    button.Enabled = a.CanExecute( null );
+                    button.Text = action.Text;
+                    button.Enabled = action.CanExecute( null );
                 };
                 _toolbar.Items.Add( button );
             }

@@ -48,7 +48,7 @@ namespace Garvanex.Shell.Views.BulkEdit.Channel
         {
             using ( var dialog = new ChannelBulkEditDialog() )
             {
-                return dialog.ShowDialog() == DialogResult.OK ? (MotionDetectorUpdateMode)dialog._modes.SelectedValue : (MotionDetectorUpdateMode?)null;
+                return dialog.ShowDialog() == DialogResult.OK ? (MotionDetectorUpdateMode)dialog._modes.SelectedValue : null;
             }
         }
     }
