@@ -293,9 +293,9 @@ namespace Garvanex.Shell.Tests
             int id = _host.Add( new GeoMap { Title = "Harbour" } );
             Control page;
             var editor = Open<GeoMap>( new GeoMapView(), id, PageViewType.Map, out page );
-            MapEditorControl map = ( (MapEditorView)page ).Editor;
-            ( (GarvanexGeoGeoMapData.GarvanexGeoMapUiProperties)map.Grid.SelectedObject ).Center = new GeoCoordinate( 55.75, 37.62 );
-            ( (Button)map.Controls.Find( "SetHomePosition", true )[0] ).PerformClick();
+            MapEditorControl mapEditor = ( (MapEditorView)page ).Editor;
+            ( (GarvanexGeoGeoMapData.GarvanexGeoMapUiProperties)mapEditor.Grid.SelectedObject ).Center = new GeoCoordinate( 55.75, 37.62 );
+            ( (Button)mapEditor.Controls.Find( "SetHomePosition", true )[0] ).PerformClick();
             Assert.True( editor.ApplyChanges( false ) );
 
             Open<GeoMap>( new GeoMapView(), id, PageViewType.Map, out page );
@@ -309,13 +309,13 @@ namespace Garvanex.Shell.Tests
             int channel = _host.Add( new DeviceChannel { Title = "Gate" } );
             Control page;
             Open<CentralServer.Map>( new MapView(), 0, PageViewType.Map, out page );
-            MapEditorControl map = ( (MapEditorView)page ).Editor;
-            ( (GarvanexCamera)map.AddItem( MapItemType.Camera ) ).LinkedResourceId = channel;
-            GridItem root = map.Grid.SelectedGridItem;
+            MapEditorControl mapEditor = ( (MapEditorView)page ).Editor;
+            ( (GarvanexCamera)mapEditor.AddItem( MapItemType.Camera ) ).LinkedResourceId = channel;
+            GridItem root = mapEditor.Grid.SelectedGridItem;
             while ( root.Parent != null ) root = root.Parent;
             root.GridItems.Cast<GridItem>().SelectMany( x => x.GridItems.Cast<GridItem>() ).Single( x => x.Label == "Linked resource" ).Select();
 
-            TextBoxBase box = UserTests.Descendants( map.Grid ).OfType<TextBoxBase>().Single();
+            TextBoxBase box = UserTests.Descendants( mapEditor.Grid ).OfType<TextBoxBase>().Single();
             Assert.Equal( "Gate", box.Text );
             Assert.True( box.ReadOnly );
         }
