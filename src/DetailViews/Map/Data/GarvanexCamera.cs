@@ -140,7 +140,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 					SharpDX.Color? iconColor = base.Owner.IconColor;
 					// A missing colour is shown as Color.Empty, and Color.Empty set by the grid
 					// clears the colour again.
-					return (iconColor.HasValue ? HelpersD2D.ToColor(base.Owner.IconColor.Value) : Color.Empty);
+					return (iconColor.HasValue ? HelpersD2D.ToColor(iconColor.Value) : Color.Empty);
 				}
 				set
 				{
@@ -256,7 +256,7 @@ namespace Garvanex.Shell.Views.DetailViews.Map.Data
 				get
 				{
 					SharpDX.Color? titleColor = base.Owner.TitleColor;
-					return (titleColor.HasValue ? HelpersD2D.ToColor(base.Owner.TitleColor.Value) : Color.Empty);
+					return (titleColor.HasValue ? HelpersD2D.ToColor(titleColor.Value) : Color.Empty);
 				}
 				set
 				{
